@@ -85,11 +85,9 @@ public class Postrequests : MonoBehaviour
                 if((int)jsondata["result"] == 600){
                     Text Message = Retry.transform.FindChild("Background/message").GetComponent<Text>();
                     Message.text = "アプリの更新があります。\nアプリをアップデートしてください。";
-					// These paths have no "Background/" prefix, unlike the HTTP 600 case. This
-					// block has no try, so a lookup failure throws out of the coroutine.
-					GameObject _return = Retry.transform.FindChild ("return").gameObject;
-					GameObject _retry = Retry.transform.FindChild ("Retry").gameObject;
-					GameObject AppGoogleStore = Retry.transform.FindChild ("Store").gameObject;
+					GameObject _return = Retry.transform.FindChild ("Background/return").gameObject;
+					GameObject _retry = Retry.transform.FindChild ("Background/Retry").gameObject;
+					GameObject AppGoogleStore = Retry.transform.FindChild ("Background/Store").gameObject;
 					_return.SetActive (false);
 					_retry.SetActive (false);
 					AppGoogleStore.SetActive (true);

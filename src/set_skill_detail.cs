@@ -68,7 +68,7 @@ public class set_skill_detail : MonoBehaviour
 			Skill_level_icon[0].sprite = Skill_level_sprite[(int)int.Parse(_set_skill_data._DetailManager._API_Detail.skill_list[skill_number].skill_level)];
 			Skill_content[0].text = _Skill_DATA.content[_set_skill_data._DetailManager._API_Detail.skill_list[skill_number].skill_id];
 			// Same formula without Floor, so a fractional value like 4.5 shows as "4.5".
-			Slill_time[0].text = (float)((_Skill_DATA.skill_time[_set_skill_data._DetailManager._API_Detail.skill_list[skill_number].skill_id] / 100f) * Mathf.Pow((float)(int.Parse(_set_skill_data._DetailManager._API_Detail.skill_list[skill_number].skill_level) - 1), 2) + 4).ToString("f1") + "秒";
+			Slill_time[0].text = ((float)(_Skill_DATA.skill_time[_set_skill_data._DetailManager._API_Detail.skill_list[skill_number].skill_id] / 100f) * Mathf.Pow((float)(int.Parse(_set_skill_data._DetailManager._API_Detail.skill_list[skill_number].skill_level) - 1), 2) + 4).ToString("f1") + "秒";
 			Skill_level_icon[1].enabled = true;
 			Skill_level[1].text = "Lv " + (int.Parse(_set_skill_data._DetailManager._API_Detail.skill_list[skill_number].skill_level) + 1);
 			// The next-level sprite index is level + 1, one past the current level.

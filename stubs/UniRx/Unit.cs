@@ -1,0 +1,17 @@
+// Stand-in for UniRx's Unit (the "no value" event value) and FrameCountType.
+using System;
+
+namespace UniRx
+{
+    [Serializable]
+    public struct Unit : IEquatable<Unit>
+    {
+        public static Unit Default { get { return default(Unit); } }
+        public bool Equals(Unit other) { return true; }
+        public override bool Equals(object obj) { return obj is Unit; }
+        public override int GetHashCode() { return 0; }
+        public override string ToString() { return "()"; }
+    }
+
+    public enum FrameCountType { Update, FixedUpdate, EndOfFrame }
+}

@@ -1,0 +1,61 @@
+using System;
+using System.IO;
+using GameServer;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Each test gets a fresh engine, a fresh server stand-in and an empty save folder.
+public abstract class GameTest : IDisposable
+{
+    protected readonly Server server = Server.Start();
+    protected readonly string data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+
+    protected GameTest()
+    {
+        Environment.SetEnvironmentVariable("GAME_SERVER", server.Url);
+        Environment.SetEnvironmentVariable("GAME_DATA", data);
+        Engine.Reset();
+    }
+
+    public void Dispose()
+    {
+        Engine.Reset();
+        server.Dispose();
+        if (Directory.Exists(data)) Directory.Delete(data, true);
+    }
+
+    protected int Requests(string path)
+    {
+        return server.Requests.FindAll(r => r.Path == path).Count;
+    }
+
+    // The Retry popup as the scenes hold it: Background with message, return, Retry and Store.
+    protected static Popups RetryPopup()
+    {
+        Popups popup = Engine.Find<Popups>() ?? Engine.Wire<Popups>("Retry");
+        popup.close.from = Vector3.one;
+        popup.close.to = Vector3.zero;
+        popup.transform.localScale = Vector3.zero;
+        GameObject background = Child(popup.gameObject, "Background");
+        Child(background, "message").AddComponent<Text>();
+        Child(background, "return");
+        Child(background, "Retry");
+        Child(background, "Store").SetActive(false);
+        return popup;
+    }
+
+    protected static GameObject Child(GameObject parent, string name)
+    {
+        GameObject child = new GameObject(name);
+        child.transform.SetParent(parent.transform, false);
+        return child;
+    }
+
+    protected static string PopupText(Popups popup)
+    {
+        return popup.transform.FindChild("Background/message").GetComponent<Text>().text;
+    }
+}
