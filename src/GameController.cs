@@ -20,14 +20,14 @@ public class GameController : MonoBehaviour
     public GameObject Result;           //通常の結果画面
     public GameObject Battle_Result;    //バトルの結果画面
 
-    public string phase = "Ready";      //Ready → Play → GameOver → Result
+    private string phase = "Ready";     //Ready → Play → GameOver → Result
     /// <summary>
     /// Song length in seconds: the longer of the clip and the chart, so a short clip does not cut
     /// the chart off. The result opens 2 s after it, like MusicManager's timer.
     /// </summary>
     public float music_length;
 
-    /// <summary>One chart entry: time and end (holds) in seconds, lane 0-4, kind as above.</summary>
+    /// <summary>One chart entry: time and end (holds) in seconds, lane 0-4, kind as above, difficulty = the enemy's chance on it.</summary>
     public class Chart_note
     {
         public string kind;
@@ -39,7 +39,7 @@ public class GameController : MonoBehaviour
 
     private Chart_note[] notes;
     private int next;
-    private float offset;               //タイミング調整（フレーム）
+    private float offset;               //タイミング調整（秒）
     private float distance = 10.5f;     //ノーツが流れる距離
 
     void Start()

@@ -7,7 +7,6 @@ using UnityEngine.UI;
 public class NumSprite : MonoBehaviour
 {
     public Text Number;
-    public int num;
 
     public void init(int number)
     {
@@ -16,7 +15,6 @@ public class NumSprite : MonoBehaviour
 
     public void setnumber(int number)
     {
-        num = number;
         Number.text = string.Empty + number;
     }
 }

@@ -15,7 +15,7 @@ public class ScoringManager : MonoBehaviour
     public NumSprite ScoreLabel;
 
     public int Note_Num;            //譜面のノーツ数（GameControllerが設定）
-    public int combo;
+    private int combo;
     private float total;            //判定ごとの重みの合計
     private float[] weight = { 1f, 0.7f, 0.5f, 0.2f, 0f };
 

@@ -27,6 +27,27 @@ public abstract class GameTest : IDisposable
         if (Directory.Exists(data)) Directory.Delete(data, true);
     }
 
+    // The scene's retry hub, added bare (as a scene holds only its own requests): wire its fields where a test retries.
+    protected static SelectPost Hub()
+    {
+        RetryPopup();
+        SelectPost hub = new GameObject("SelectPost").AddComponent<SelectPost>();
+        Engine.Wire<Postrequests>();
+        return hub;
+    }
+
+    // Logs the seeded user "1" in through the title's own login, then leaves the title for an empty scene.
+    protected User_DATA SignIn()
+    {
+        Save_Json.FileWrite("savedata", "{\"type\":\"0\",\"user_id\":\"1\",\"common_key\":\"key1\"}");
+        Hub();
+        Engine.Wire<TitleController>().prePostLogin();
+        User_DATA user = Engine.Asset<User_DATA>();
+        Assert.True(Engine.RunUntil(() => user.user_id == "1", 5));
+        Engine.LoadScene("");
+        return user;
+    }
+
     protected int Requests(string path)
     {
         return server.Requests.FindAll(r => r.Path == path).Count;

@@ -35,6 +35,12 @@ namespace UnityEngine
             Caching.Reset();
             Physics.Reset();
             Application.Reset();
+            Handheld.lastMoviePath = null;
+            Fabric.Twitter.Twitter.Session = Fabric.Twitter.Twitter.LogInSession = null;
+            Facebook.Unity.FB.IsLoggedIn = false;
+            UnityEngine.Advertisements.Advertisement.outcome = null;
+            eeatPlugin.lastCPI = null;
+            UniStoreOpener.opened = 0;
         }
 
         public static void Step()

@@ -24,7 +24,7 @@ namespace UnityEngine
             Engine.objects.Add(this);
         }
         public GameObject(string name, params Type[] components) : this(name) { foreach (Type t in components) AddComponent(t); }
-        internal GameObject(string name, GameObject src, Transform parent)
+        internal GameObject(string name, GameObject src)
         {
             this.name = name;
             tag = src.tag; layer = src.layer; active = src.active;

@@ -43,7 +43,7 @@ namespace UnityEngine
         static Object Clone(Object original, Vector3? position, Quaternion rotation)
         {
             GameObject source = original as GameObject ?? (original as Component)?.gameObject;
-            var map = new Dictionary<object, object>();
+            var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             if (source == null)
             {
                 var o = (Object)memberwise.Invoke(original, null);
@@ -54,14 +54,14 @@ namespace UnityEngine
             GameObject copy = CloneTree(source, null, map);
             copy.name = source.name + "(Clone)";
             if (position != null) { copy.transform.position = position.Value; copy.transform.rotation = rotation; }
-            foreach (object c in new List<object>(map.Values)) if (c is Component) CopyFields(c, map);
+            foreach (object c in new List<object>(map.Values)) if (c is Component && !(c is Transform)) CopyFields(c, map);
             if (copy.activeInHierarchy) GameObject.Propagate(copy, true);
             return (Object)map[original];
         }
 
         static GameObject CloneTree(GameObject src, Transform parent, Dictionary<object, object> map)
         {
-            var go = new GameObject(src.name, src, parent);
+            var go = new GameObject(src.name, src);
             map[src] = go;
             foreach (Component c in src.components)
             {
@@ -82,15 +82,14 @@ namespace UnityEngine
         {
             for (Type t = o.GetType(); t != null && t != typeof(object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!(o is Transform) && !(o is Component && f.DeclaringType == typeof(Component)))
-                        f.SetValue(o, CopyValue(f.GetValue(o), map));
+                    if (f.DeclaringType != typeof(Component)) f.SetValue(o, CopyValue(f.GetValue(o), map));
         }
 
         static object CopyValue(object v, Dictionary<object, object> map)
         {
             if (v == null || v is string || v is Delegate || v.GetType().IsValueType) return v;
             if (v is Object) return map.TryGetValue(v, out object m) ? m : v;
-            if (v is Array a)
+            if (v is Array a && a.Rank == 1)
             {
                 var b = (Array)a.Clone();
                 for (int i = 0; i < b.Length; i++) b.SetValue(CopyValue(b.GetValue(i), map), i);
@@ -134,6 +133,6 @@ namespace UnityEngine
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class CreateAssetMenuAttribute : Attribute { public string fileName { get; set; } public string menuName { get; set; } public int order { get; set; } }
+    [AttributeUsage(AttributeTargets.Class)] public sealed class CreateAssetMenuAttribute : Attribute { public string fileName { get; set; } public string menuName { get; set; } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { public RequireComponent(Type requiredComponent) { } }
 }
