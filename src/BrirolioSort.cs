@@ -59,11 +59,12 @@ public class BrirolioSort : MonoBehaviour {
 
 		// Assigning a different value fires the dropdown's change event; the explicit sort below
 		// covers the case where the stored value matches the current one and no event fires.
-		m_dropdown.value = PlayerPrefs.GetInt("MyBrirolio",0);
-		if(m_dropdown.value == (int)SortType.NONE && PlayerPrefs.GetInt("Sort_Mybrirolio_order",0) == 0)
+		int value = PlayerPrefs.GetInt("MyBrirolio",0);
+		if(m_dropdown.value == value)
 		{
 			DoSortObject();
 		}
+		m_dropdown.value = value;
 	}
 		
 	/// <summary>
@@ -252,8 +253,8 @@ public class BrirolioSort : MonoBehaviour {
 					}
 				}
 
-				// The last group is only ever added when a later type arrives, so it does not
-				// reach id_list here.
+				// Adds the last group, which no type change ever flushed.
+				id_list.AddRange(SortDictionary.SortDictInt(sortValue,sort_order));
 				return id_list;
 			default:
 				return null;

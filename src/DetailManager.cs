@@ -430,6 +430,16 @@ public class DetailManager : MonoBehaviour {
                 {
                     b_Escape.interactable = true;
                 }
+                try
+                {
+                    if ((string)JsonMapper.ToObject(Save_Json.FileLoad("User_icon"))["id"] == brirolio_id)
+                    {
+                        b_Escape.interactable = false;
+                    }
+                }
+                catch
+                {
+                }
             }
         }
 

@@ -70,8 +70,8 @@ public class StaminaManager : MonoBehaviour {
 		}
 		
 		_User_DATA.restStaminaTime--;
-		// The timer runs from 300 down to -1, so a point is granted every 301 ticks.
-		if(_User_DATA.restStaminaTime < 0){
+		// The timer runs from 300 down to 0, so a point is granted every 300 ticks.
+		if(_User_DATA.restStaminaTime <= 0){
 			_User_DATA.restStaminaTime = staminaRecoverTime;
 			_User_DATA.stamina++;
 		}

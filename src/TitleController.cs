@@ -103,6 +103,7 @@ public class TitleController : MonoBehaviour
 
         PlayerPrefs.SetString("user_id", _User_DATA.user_id);
         PlayerPrefs.Save();
+        Save_Json.FileWrite("exp", "{\"exp\":\"" + _User_DATA.experience + "\"}");
 
         JsonData savedata = new JsonData();
         savedata["type"] = _User_DATA.lastlogin;

@@ -300,8 +300,8 @@ public class UpgradeController : MonoBehaviour {
 		_DetailManager.t_ATK.text = _DetailManager._API_Detail.brirolio_info.attack;
 		_DetailManager.t_DEF.text = _DetailManager._API_Detail.brirolio_info.defense;
 		_DetailManager.t_SP.text = _DetailManager._API_Detail.brirolio_info.skill_point;
-		// Unlike the upgrade slider, this gauge is a 0 to 1 fraction.
-		_DetailManager.gauge_exp.value = float.Parse(_DetailManager._API_Detail.brirolio_info.curExp)/float.Parse(_DetailManager._API_Detail.brirolio_info.nextExp);
+		// The same 0 to 100 percentage the detail view computes.
+		_DetailManager.gauge_exp.value = float.Parse(_DetailManager._API_Detail.brirolio_info.curExp)/(float.Parse(_DetailManager._API_Detail.brirolio_info.curExp)+float.Parse(_DetailManager._API_Detail.brirolio_info.nextExp))*100;
 	}
 
 	private void upgrade_anime(API_Upgrade_Estimation result)

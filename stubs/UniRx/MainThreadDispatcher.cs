@@ -1,4 +1,4 @@
-// Stand-in for UniRx's MainThreadDispatcher: a hidden object in the current scene whose coroutines run UniRx's timers and polls.
+// Stand-in for UniRx's MainThreadDispatcher: a hidden object kept across scenes whose coroutines run UniRx's timers and polls.
 using System.Collections;
 using UnityEngine;
 
@@ -8,10 +8,14 @@ namespace UniRx
     {
         static MainThreadDispatcher instance;
 
-        // Dies with the scene (or Engine.Reset); the next call makes a new one.
+        // Kept across scene loads as UniRx's is; Engine.Reset destroys it and the next call makes a new one.
         internal static void Run(IEnumerator routine)
         {
-            if (instance == null) instance = new GameObject("MainThreadDispatcher").AddComponent<MainThreadDispatcher>();
+            if (instance == null)
+            {
+                instance = new GameObject("MainThreadDispatcher").AddComponent<MainThreadDispatcher>();
+                DontDestroyOnLoad(instance.gameObject);
+            }
             instance.StartCoroutine(routine);
         }
     }

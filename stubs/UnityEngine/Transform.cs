@@ -37,6 +37,12 @@ namespace UnityEngine
 
         public Transform Find(string path)
         {
+            if (path.StartsWith("/"))
+            {
+                string[] p = path.Substring(1).Split(new[] { '/' }, 2);
+                GameObject r = Engine.objects.Find(g => g.transform.parentT == null && !g.prefab && g.name == p[0]);
+                return r == null ? null : p.Length == 1 ? r.transform : r.transform.Find(p[1]);
+            }
             Transform t = this;
             foreach (string part in path.Split('/'))
             {
