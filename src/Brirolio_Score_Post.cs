@@ -31,8 +31,7 @@ public class Brirolio_Score_Post : MonoBehaviour
     private void set_parametor(JsonData jsondata)
     {
 
-        // The ID list is rebuilt, but the dictionaries use AddIfNotExists, so on a reload existing
-        // entries keep their old values.
+        // The ID list is rebuilt; AddIfNotExists overwrites, so existing entries take the new values.
         _Brirolio_Score_DATA.sort_brirolio_id = new List<string>();
 
         for (int i = 0; i < jsondata["myrecipe"].Count; i++)

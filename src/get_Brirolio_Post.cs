@@ -4,14 +4,13 @@ using System.Collections;
 using LitJson;
 
 /// <summary>
-/// 演奏した楽譜からオトガミを受け取る。受け取った楽譜は一覧から消える。
+/// 演奏した楽譜からオトガミを受け取る。
 /// </summary>
 public class get_Brirolio_Post : MonoBehaviour
 {
     public SelectPost _SelectPost;
     public Brirolio_Score_DATA _Brirolio_Score_DATA;
     public PATH_DATA _PATH_DATA;
-    public Make_Node_Score _Make_Node_Score;
 
     public GameObject nowLoading;
     public Postrequests post;
@@ -60,16 +59,5 @@ public class get_Brirolio_Post : MonoBehaviour
         monster_id = (string)jsondata["monster_id"];
         string number = (string)jsondata["monster_number"];
         AssetBundleCachingLoad.CallLoadSprite(Brirolio_image, _PATH_DATA.Tex_Brirolio_Icon + number, number, 0, this);
-
-        //使った楽譜を一覧から消す
-        string id = _Brirolio_Score_DATA.now_select_score_id;
-        _Brirolio_Score_DATA.sort_brirolio_id.Remove(id);
-        _Brirolio_Score_DATA.monster_number.Remove(id);
-        _Brirolio_Score_DATA.recipe_name.Remove(id);
-        _Brirolio_Score_DATA.rank.Remove(id);
-        _Brirolio_Score_DATA.cost.Remove(id);
-        _Brirolio_Score_DATA.protect.Remove(id);
-        _Brirolio_Score_DATA.regdate.Remove(id);
-        _Make_Node_Score.make_node(_Brirolio_Score_DATA.sort_brirolio_id);
     }
 }
