@@ -333,14 +333,14 @@ public class Attach_Music : MonoBehaviour
     {
         Music_ID = ID;
         event_setActive();
-        // Stage keys are one below the music ID, e.g. ID "7" reads the clear flags of stage "6".
+        // The previous song's key, e.g. ID "7" reads the clear flags of song "6".
         // ID must parse as an integer or Int32.Parse throws.
         var stage = "" + (Int32.Parse(ID) - 1);
         _SwchStartText.Start_Button_Text.color = new Color(5f / 255f, 156f / 255f, 229f / 255f);
         _SwchStartText.Start_Button_Text.text = "決定";
         _SwchStartText.mode = 0;
         Start_image.sprite = Start_sprites[0];
-        // IDs below 100 that are not 1, 6, 11, … open only once the previous stage was cleared on
+        // IDs below 100 that are not 1, 6, 11, … open only once the previous song was cleared on
         // any difficulty in either flag set; otherwise the button shows locked (mode 1).
         if (Int32.Parse(ID) % 5 != 1 && Int32.Parse(ID) < 100)
         {

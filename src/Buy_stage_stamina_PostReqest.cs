@@ -165,6 +165,7 @@ public class Buy_stage_stamina_PostReqest : MonoBehaviour {
 		try{
 			jsondata = JsonMapper.ToObject ((string)Post_Corutine.Current);
 		}catch{
+			flag = true;
 			yield break;
 		}
 		set_parametor (jsondata);

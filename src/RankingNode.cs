@@ -56,6 +56,7 @@ public class RankingNode : MonoBehaviour {
 	
     public void make_nodes()
     {
+        reset_content();
 
         //リソースにある製本するフレーム画像をロードする。
         Sprite[] sprites_frame = Resources.LoadAll<Sprite>(_World_Config._PATH_DATA.Tex_Frame_Rearity);

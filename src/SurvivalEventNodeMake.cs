@@ -33,7 +33,7 @@ public class SurvivalEventNodeMake : MonoBehaviour {
 			_SurvivalEventNodes.user_ID=key;
 			AssetBundleCachingLoad.CallLoadSprite(UserIcon,_PATH_DATA.Tex_Brirolio_Thum+_SurvivalEventVoteList_post.monster_number[key],""
 				+_SurvivalEventVoteList_post.monster_number[key],0,this);
-				// The frame sprite is chosen by name from the entrant's rank.
+				// The frame sprite is chosen by name from the partner's rarity.
 				UserIconFrame.sprite=Array.Find(Icon_Frame, sprite => sprite.name.Equals("sprite_frame_"+_SurvivalEventVoteList_post.monster_rank[key]));
 
 			UserName.text=_SurvivalEventVoteList_post.user_name[key];

@@ -12,7 +12,7 @@ public class SurvivalEventShowDetail_post : MonoBehaviour
 	private void Start()
 	{
 		// Loads every frame sprite once. The lookups below pick one by the name "sprite_frame_"
-		// plus the candidate's rank, so rank "3" selects "sprite_frame_3". If no sprite has that
+		// plus the partner's rarity, so "3" selects "sprite_frame_3". If no sprite has that
 		// name, the frame's sprite becomes null.
 		this.Icon_Frame = Resources.LoadAll<Sprite>(this._PATH_DATA.Tex_Frame_Rearity);
 	}
@@ -73,7 +73,7 @@ public class SurvivalEventShowDetail_post : MonoBehaviour
 		AssetBundleCachingLoad.CallLoadSprite(this.UserIcon, this._PATH_DATA.Tex_Brirolio_Thum + this._SurvivalEventVoteList_post.monster_number[this.your_id], string.Empty + this._SurvivalEventVoteList_post.monster_number[this.your_id], 0, this);
 		
 		// レアリティでユーザ詳細のフレーム画像変更
-		this.UserIconFrame.sprite = Array.Find<Sprite>(this.Icon_Frame, (Sprite sprite) => sprite.name.Equals("sprite_frame_" + this._SurvivalEventVoteList_post.rank[this.your_id]));
+		this.UserIconFrame.sprite = Array.Find<Sprite>(this.Icon_Frame, (Sprite sprite) => sprite.name.Equals("sprite_frame_" + this._SurvivalEventVoteList_post.monster_rank[this.your_id]));
 		
 		// ユーザ名
 		this.UserName.text = this._SurvivalEventVoteList_post.user_name[this.your_id];
@@ -140,7 +140,7 @@ public class SurvivalEventShowDetail_post : MonoBehaviour
 	private void set_votePopup()
 	{
 		AssetBundleCachingLoad.CallLoadSprite(this.VoteUserIcon, this._PATH_DATA.Tex_Brirolio_Thum + this._SurvivalEventVoteList_post.monster_number[this.your_id], string.Empty + this._SurvivalEventVoteList_post.monster_number[this.your_id], 0, this);
-		this.VoteUserIconFrame.sprite = Array.Find<Sprite>(this.Icon_Frame, (Sprite sprite) => sprite.name.Equals("sprite_frame_" + this._SurvivalEventVoteList_post.rank[this.your_id]));
+		this.VoteUserIconFrame.sprite = Array.Find<Sprite>(this.Icon_Frame, (Sprite sprite) => sprite.name.Equals("sprite_frame_" + this._SurvivalEventVoteList_post.monster_rank[this.your_id]));
 		this.VoteUserName.text = this._SurvivalEventVoteList_post.user_name[this.your_id];
 		// Odds arrive as percent text and the slider expects a value from 0 to 1, so "37.5"
 		// becomes 0.375.
@@ -155,11 +155,11 @@ public class SurvivalEventShowDetail_post : MonoBehaviour
 		// key is the candidate who currently holds the vote. The "Next" fields below show your_id,
 		// the candidate the vote would move to.
 		AssetBundleCachingLoad.CallLoadSprite(this.ReVoteUserIcon, this._PATH_DATA.Tex_Brirolio_Thum + this._SurvivalEventVoteList_post.monster_number[key], string.Empty + this._SurvivalEventVoteList_post.monster_number[key], 0, this);
-		this.ReVoteUserIconFrame.sprite = Array.Find<Sprite>(this.Icon_Frame, (Sprite sprite) => sprite.name.Equals("sprite_frame_" + this._SurvivalEventVoteList_post.rank[key]));
+		this.ReVoteUserIconFrame.sprite = Array.Find<Sprite>(this.Icon_Frame, (Sprite sprite) => sprite.name.Equals("sprite_frame_" + this._SurvivalEventVoteList_post.monster_rank[key]));
 		this.ReVoteUserName.text = this._SurvivalEventVoteList_post.user_name[key];
 		this.ReVoteObtainAmountText.text = this._SurvivalEventVoteList_post.stock[key] + "G";
 		AssetBundleCachingLoad.CallLoadSprite(this.ReVoteNextUserIcon, this._PATH_DATA.Tex_Brirolio_Thum + this._SurvivalEventVoteList_post.monster_number[this.your_id], string.Empty + this._SurvivalEventVoteList_post.monster_number[this.your_id], 0, this);
-		this.ReVoteNextUserIconFrame.sprite = Array.Find<Sprite>(this.Icon_Frame, (Sprite sprite) => sprite.name.Equals("sprite_frame_" + this._SurvivalEventVoteList_post.rank[this.your_id]));
+		this.ReVoteNextUserIconFrame.sprite = Array.Find<Sprite>(this.Icon_Frame, (Sprite sprite) => sprite.name.Equals("sprite_frame_" + this._SurvivalEventVoteList_post.monster_rank[this.your_id]));
 		this.ReVoteNextUserName.text = this._SurvivalEventVoteList_post.user_name[this.your_id];
 		this.ReVoteNextObtainAmountText.text = this._SurvivalEventVoteList_post.stock[this.your_id] + "G";
 	}

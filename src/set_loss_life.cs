@@ -1,5 +1,4 @@
 using UnityEngine;
-using UniRx;
 
 /// <summary>
 /// Sets the Life a play will cost from the selected mode and difficulty. Normal mode is practice
@@ -8,13 +7,6 @@ using UniRx;
 public class set_loss_life : MonoBehaviour
 {
     public MUSIC_DATA _MUSIC_DATA;
-
-    void Start()
-    {
-        // Mode and difficulty can change after a song was picked, so the cost follows them.
-        this.ObserveEveryValueChanged(_ => _MUSIC_DATA.now_selet_Mode + _MUSIC_DATA.now_select_difficult)
-            .Subscribe(_ => set_tune());
-    }
 
     public void set_tune()
     {

@@ -25,7 +25,7 @@ namespace GameServer
             };
             s.Routes["/user/time/inactive"] = r => { st.Inactive = DateTime.Now; return J.Ok(); };
             s.Routes["/user/time/active"] = r => J.Ok("timestamp", st.Inactive == null ? 0 : (int)(DateTime.Now - st.Inactive.Value).TotalSeconds);
-            s.Routes["/survival/register/index"] = r => { st.Event(r.Form.G("event_id"))["entry_flg"] = "1"; return J.Ok(); };
+            s.Routes["/survival/register/index"] = r => { st.Event(r.Form.G("event_id"))["entry_flg"] = "registered"; return J.Ok(); };
             s.Routes["/vote/vote_list/list"] = r => J.Ok("vote_list", st.VoteList.Select(v => J.Put(J.P(v, "user_id", "user_name", "rank", "odds", "vote_flg"),
                 "reward", J.O("stock", v["stock"]), "partner_info", J.O("monster_number", v["monster_number"], "rank", v["partner_rank"]))));
             s.Routes["/vote/vote_list/detail"] = r =>

@@ -49,7 +49,7 @@ namespace GameServer
             Events.Add(R("event_id", "1", "event_type", "score_match", "stage_id", "100", "status", "0", "stage_name", "Event Stage", "music_id", "3",
                 "point", "120", "ranking", "3", "next_reward_point", "200",
                 "round", "1", "play", "0", "limit", "3", "entry_date", "2030-01-01 00:00:00", "result_date", "2030-01-08 00:00:00", "end_date", "2030-01-15 00:00:00",
-                "entry_flg", "0", "my_rank", "5", "stay", "1", "count", "0"));
+                "entry_flg", "unregistered", "my_rank", "5", "stay", "1", "count", "0"));
             Ranking.Add(R("user_id", "11", "user_name", "Alice", "score", "98000", "rank", "1", "partner_brirolio_number", "5", "rarity", "3"));
             Ranking.Add(R("user_id", "12", "user_name", "Bob", "score", "85000", "rank", "2", "partner_brirolio_number", "6", "rarity", "1"));
             Ranking.Add(R("user_id", "1", "user_name", "Player1", "score", "12000", "rank", "3", "partner_brirolio_number", "7", "rarity", "0"));
