@@ -153,9 +153,8 @@ public class InputManager : MonoBehaviour
     {
         bool TRUE = true;
 
-        // Only slots 0 and 1 have hold effects, so a third touch or more shares slot 2's index
-        // clamp.
-        if (touch_count > 2) touch_count = 2;   //タッチは三箇所以上は見ない
+        // Only slots 0 and 1 have hold effects, so a third touch or more shares slot 1.
+        if (touch_count > 1) touch_count = 1;   //タッチは三箇所以上は見ない
 
         // Runs before the switch, so every phase returns here unless touch_flag is already set.
         // The Began branch below returns as well once the flag is set.

@@ -249,6 +249,7 @@ public class Result_PostReqest : MonoBehaviour
         _ResultController.responce_life = int.Parse((string)jsondata["reward"]["life"]);
         // high_score may be missing, for example on event stages. In that case the stored high
         // scores and Hight_score keep their previous values.
+        int old_high_score = _MUSIC_DATA.Hight_score;
         try
         {
             switch (_MUSIC_DATA.now_select_difficult)
@@ -296,23 +297,22 @@ public class Result_PostReqest : MonoBehaviour
             case "MASTER":
                 break;
         }
-        // Hight_score now holds the server's high score, so this branch runs only when the server
-        // reports a value below the score just played.
-        if (_MUSIC_DATA.now_selet_Mode != "Event" && _MUSIC_DATA.Hight_score < _Score_DATA.My_Score)
+        // The score total grows by how much this play beat the high score held before the reply.
+        if (_MUSIC_DATA.now_selet_Mode != "Event" && old_high_score < _Score_DATA.My_Score)
         {
             switch (_MUSIC_DATA.now_select_difficult)
             {
                 case "NORMAL":
                     //jsonに読み込む場合
-                    Achievement_E["Score_num"][0]["value"] = "" + (long.Parse("" + Achievement_E["Score_num"][0]["value"]) - _MUSIC_DATA.Hight_score + _Score_DATA.My_Score);
+                    Achievement_E["Score_num"][0]["value"] = "" + (long.Parse("" + Achievement_E["Score_num"][0]["value"]) - old_high_score + _Score_DATA.My_Score);
                     break;
                 case "HARD":
                     //jsonに読み込む場合
-                    Achievement_E["Score_num"][1]["value"] = "" + (long.Parse("" + Achievement_E["Score_num"][1]["value"]) - _MUSIC_DATA.Hight_score + _Score_DATA.My_Score);
+                    Achievement_E["Score_num"][1]["value"] = "" + (long.Parse("" + Achievement_E["Score_num"][1]["value"]) - old_high_score + _Score_DATA.My_Score);
                     break;
                 case "EXPERT":
                     //jsonに読み込む場合
-                    Achievement_E["Score_num"][2]["value"] = "" + (long.Parse("" + Achievement_E["Score_num"][2]["value"]) - _MUSIC_DATA.Hight_score + _Score_DATA.My_Score);
+                    Achievement_E["Score_num"][2]["value"] = "" + (long.Parse("" + Achievement_E["Score_num"][2]["value"]) - old_high_score + _Score_DATA.My_Score);
                     break;
                 case "MASTER":
                     break;
