@@ -10,9 +10,6 @@ using Xunit;
 // Owned creatures (J33-J38): list and sort, detail, upgrade, skills, team, album.
 public class CreatureTests : GameTest
 {
-    static FieldInfo Field(object o, string name) { return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic); }
-    static void Set(object o, string name, object v) { Field(o, name).SetValue(o, v); }
-    static T Get<T>(object o, string name) { return (T)Field(o, name).GetValue(o); }
 
     static T[] Many<T>(Component owner, string name, int n) where T : Component
     {

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using GameServer;
 using UnityEngine;
 using UnityEngine.UI;
@@ -67,6 +68,16 @@ public abstract class GameTest : IDisposable
         Child(background, "Store").SetActive(false);
         return popup;
     }
+
+    // A private inspector field, set or read as the scene would have it.
+    protected static FieldInfo Field(object o, string name)
+    {
+        return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+    }
+
+    protected static void Set(object o, string name, object value) { Field(o, name).SetValue(o, value); }
+
+    protected static T Get<T>(object o, string name) { return (T)Field(o, name).GetValue(o); }
 
     protected static GameObject Child(GameObject parent, string name)
     {

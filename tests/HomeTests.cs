@@ -10,11 +10,6 @@ using Xunit;
 // Home (menu header, stamina, room, banners, navigation) and config/story/web screens.
 public class HomeTests : GameTest
 {
-    static void Set(object o, string field, object value)
-    {
-        o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(o, value);
-    }
-
     static T Get<T>(Component c, string child) where T : Component
     {
         return c.transform.FindChild(child).GetComponent<T>();

@@ -11,7 +11,7 @@ using Xunit;
 
 public class StoreTests : GameTest
 {
-    Brirolio_Score_DATA data;
+    Brirolio_Score_DATA scores;
     Make_Node_Score make;
     set_Score_data detail;
     Brirolio_score_Swich_view view;
@@ -20,16 +20,6 @@ public class StoreTests : GameTest
     Brirolio_score_sale_Post sale;
     Brirolio_sore_lock_Post lockPost;
     Popups confirm, shortage;
-
-    static void Set(object o, string field, object value)
-    {
-        o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(o, value);
-    }
-
-    static T Get<T>(object o, string field)
-    {
-        return (T)o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
-    }
 
     static Popups Popup(string name)
     {
@@ -55,7 +45,7 @@ public class StoreTests : GameTest
         Child(node, "Image").AddComponent<Image>();
         make = Engine.Wire<Make_Node_Score>();
         make.Score_prefab = node;
-        data = make._Brirolio_Score_DATA;
+        scores = make._Brirolio_Score_DATA;
         detail = make._set_Score_data;
         view = make._Swich_view;
         view._confirem_view = confirm;
@@ -98,7 +88,7 @@ public class StoreTests : GameTest
 
         Click("1");
         Assert.True(DetailShown());
-        Assert.Equal("1", data.now_select_score_id);
+        Assert.Equal("1", scores.now_select_score_id);
         Assert.Equal("Doremi", detail.Score_name.text);
         Assert.Equal("10", detail.My_piace.text);
         Assert.Equal("- 10", detail.cost_piase.text);
@@ -163,7 +153,7 @@ public class StoreTests : GameTest
         lockPost.post_make();
         Engine.Run(0.5f);
         Assert.Equal("0", server.Requests.Last().Form["protect"]);
-        Assert.Equal("0", data.protect["2"]);
+        Assert.Equal("0", scores.protect["2"]);
         Assert.Equal("monster_detail_menu_1", detail.lock_Icon.sprite.name);
         Assert.True(saleButton.interactable);
 
@@ -175,7 +165,7 @@ public class StoreTests : GameTest
         Engine.Run(1.1f);
         Assert.Equal(12000, user.money);
         Assert.Equal("3,1", Nodes());
-        Assert.False(data.rank.ContainsKey("2") || data.protect.ContainsKey("2") || data.sort_brirolio_id.Contains("2"));
+        Assert.False(scores.rank.ContainsKey("2") || scores.protect.ContainsKey("2") || scores.sort_brirolio_id.Contains("2"));
         Assert.False(DetailShown());
         Assert.False(IsOpen(confirm));
         Assert.Equal("2/50", Engine.Find<Score_boxlimit>().boxlimit_text.text);
@@ -364,7 +354,7 @@ public class StoreTests : GameTest
         sort.OnOrder();
         Engine.Step();
         Assert.Equal("2,3,1", Nodes());
-        Assert.Equal("2,3,1", string.Join(",", data.sort_brirolio_id));
+        Assert.Equal("2,3,1", string.Join(",", scores.sort_brirolio_id));
         Assert.Equal("1,3,2", Sorted(1));
         Assert.Equal("2,1,3", Sorted(2));
         Assert.Equal(0, PlayerPrefs.GetInt("Sort_score_order"));

@@ -43,11 +43,6 @@ public class TitleTests : GameTest
         Engine.LoadScene("Title");
     }
 
-    static void Set(object o, string field, object value)
-    {
-        o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, value);
-    }
-
     static JsonData Load(string name)
     {
         return JsonMapper.ToObject(Save_Json.FileLoad(name));

@@ -21,9 +21,6 @@ public class WorldTests : GameTest
     const string Team = "{\"brirolio_list\":[\"103\",null,null,null,null],\"organization\":{\"103\":{\"brirolio_info\":{\"monster_number\":\"7\",\"monster_name\":\"Solla\",\"rank\":\"2\","
         + "\"hp\":\"500\",\"attack\":\"200\",\"defense\":\"140\",\"curLv\":\"20\",\"curExp\":\"70\",\"nextExp\":\"200\"},\"skill_list\":[{\"skill_id\":\"65\",\"skill_level\":\"1\"}]}}}";
 
-    static FieldInfo Field(object o, string f) { return o.GetType().GetField(f, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic); }
-    static void Set(object o, string f, object v) { Field(o, f).SetValue(o, v); }
-    static T Get<T>(object o, string f) { return (T)Field(o, f).GetValue(o); }
     static T[] Make<T>(int n) where T : Component { return Enumerable.Range(0, n).Select(i => new GameObject(typeof(T).Name + i).AddComponent<T>()).ToArray(); }
     static Sprite[] Sprites(int n) { return Enumerable.Range(0, n).Select(i => new Sprite("s" + i)).ToArray(); }
     static Popups Popup(string name) { return Engine.Wire<Popups>(name); }
