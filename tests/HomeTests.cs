@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using Fabric.Twitter;
 using LitJson;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using LitJson;
 using UnityEngine;
 using UnityEngine.SceneManagement;
