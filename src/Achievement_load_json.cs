@@ -12,11 +12,6 @@ public class Achievement_load_json : MonoBehaviour
     public Postrequests post;
     public GameObject nowLoading;
 
-    void Start()
-    {
-        post_make();
-    }
-
     public void post_make()
     {
         _SelectPost.last_post = 27;
