@@ -74,13 +74,7 @@ public class Brirolio_Awake_Post : MonoBehaviour
 
         _Awake_anime.awake_anime(_Brirolio_Score_DATA.now_select_score_id,_Brirolio_Score_DATA.cost[_Brirolio_Score_DATA.now_select_score_id]);
 
-        _Brirolio_Score_DATA.sort_brirolio_id.Remove(_Brirolio_Score_DATA.now_select_score_id);
-        _Brirolio_Score_DATA.monster_number.Remove(_Brirolio_Score_DATA.now_select_score_id);
-        _Brirolio_Score_DATA.recipe_name.Remove(_Brirolio_Score_DATA.now_select_score_id);
-        _Brirolio_Score_DATA.rank.Remove(_Brirolio_Score_DATA.now_select_score_id);
-        _Brirolio_Score_DATA.cost.Remove(_Brirolio_Score_DATA.now_select_score_id);
-        _Brirolio_Score_DATA.protect.Remove(_Brirolio_Score_DATA.now_select_score_id);
-        _Brirolio_Score_DATA.regdate.Remove(_Brirolio_Score_DATA.now_select_score_id);
+        _Brirolio_Score_DATA.Remove(_Brirolio_Score_DATA.now_select_score_id);
         _Make_Node_Score.make_node(_Brirolio_Score_DATA.sort_brirolio_id);
     }
 }

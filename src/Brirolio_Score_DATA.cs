@@ -15,4 +15,16 @@ public class Brirolio_Score_DATA : ScriptableObject
     [System.NonSerialized] public Dictionary<string, string> protect = new Dictionary<string, string>();    //"0":保護なし "2":保護
     [System.NonSerialized] public Dictionary<string, string> regdate = new Dictionary<string, string>();    //取得日時
     [System.NonSerialized] public string now_select_score_id = "";                                           //選択中のrecipe_id
+
+    //楽譜を一覧のすべてのデータから外す
+    public void Remove(string id)
+    {
+        sort_brirolio_id.Remove(id);
+        monster_number.Remove(id);
+        recipe_name.Remove(id);
+        rank.Remove(id);
+        cost.Remove(id);
+        protect.Remove(id);
+        regdate.Remove(id);
+    }
 }

@@ -68,13 +68,7 @@ public class Brirolio_score_sale_Post : MonoBehaviour
 
         // Each per-score entry is removed so later lookups no longer see the returned score; the
         // node list is then rebuilt from the remaining IDs.
-        _Brirolio_Score_DATA.sort_brirolio_id.Remove(_Brirolio_Score_DATA.now_select_score_id);
-        _Brirolio_Score_DATA.monster_number.Remove(_Brirolio_Score_DATA.now_select_score_id);
-        _Brirolio_Score_DATA.recipe_name.Remove(_Brirolio_Score_DATA.now_select_score_id);
-        _Brirolio_Score_DATA.rank.Remove(_Brirolio_Score_DATA.now_select_score_id);
-        _Brirolio_Score_DATA.cost.Remove(_Brirolio_Score_DATA.now_select_score_id);
-        _Brirolio_Score_DATA.protect.Remove(_Brirolio_Score_DATA.now_select_score_id);
-        _Brirolio_Score_DATA.regdate.Remove(_Brirolio_Score_DATA.now_select_score_id);
+        _Brirolio_Score_DATA.Remove(_Brirolio_Score_DATA.now_select_score_id);
 
         _Make_Node_Score.make_node(_Brirolio_Score_DATA.sort_brirolio_id);
         _swich_view.Onclick();
