@@ -419,15 +419,39 @@ public class CreatureTests : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
+    // The Album scene shows the user's own creatures, one node per species; a failed request is sent again by Retry.
     [Fact]
-    public void Album_request_is_sent_under_retry_code_21()
+    public void Album_scene_shows_one_node_per_species_and_retry_fills_it()
     {
-        Engine.Asset<User_DATA>().user_id = "1";
-        SelectPost hub = Hub();
-        Engine.Wire<AlbumController>().prePost();
+        Dictionary<string, string> user = server.State.NewUser();
+        foreach (string number in new[] { "5", "12", "5" }) server.State.NewCreature(number, user["user_id"]);
+        Engine.Asset<User_DATA>().user_id = user["user_id"];
+        AlbumController album = null;
+        Engine.RegisterScene("Album", () =>
+        {
+            SelectPost hub = Hub();
+            GameObject node = Engine.Prefab("AlbumNode");
+            Child(node, "Image").AddComponent<Image>();
+            Child(node, "Name").AddComponent<Text>();
+            album = Engine.Wire<AlbumController>();
+            album.Album_prefab = node;
+            hub._AlbumController = album;
+        });
+        server.Fail("/mybrirolio/album/index", 503);
+        Engine.LoadScene("Album");
+        Engine.Run(0.5f);
+        Assert.True(IsOpen(Engine.Find<Popups>()));
+        Assert.Equal(0, album.Content.transform.childCount);
+
+        album._SelectPost.retry();
+        Assert.True(Engine.RunUntil(() => !album.nowLoading.activeSelf, 5));
         Engine.Run(0.1f);
-        Assert.Equal(21, hub.last_post);
-        Assert.Equal("1", server.Requests.Single(r => r.Path == "/mybrirolio/album/index").Form["user_id"]);
+        Func<string> nodes = () => string.Join(" ", album.Content.transform.Cast<Transform>().Select(t =>
+            t.name + ":" + t.FindChild("Name").GetComponent<Text>().text + ":" + t.FindChild("Image").GetComponent<Image>().sprite.name));
+        Assert.Equal("5:Doremi:5 12:Bassa:12", nodes());
+        Engine.LoadScene("Album");
+        Assert.True(Engine.RunUntil(() => !album.nowLoading.activeSelf, 5));
+        Assert.Equal("5:Doremi:5 12:Bassa:12", nodes());
         Assert.Empty(Engine.Exceptions);
     }
 }

@@ -86,6 +86,9 @@ public abstract class GameTest : IDisposable
         return child;
     }
 
+    // Open once its open tween has scaled it to one (its state reads Open before any tween has run).
+    protected static bool IsOpen(Popups popup) { return popup.transform.localScale.Equals(Vector3.one); }
+
     protected static string PopupText(Popups popup)
     {
         return popup.transform.FindChild("Background/message").GetComponent<Text>().text;

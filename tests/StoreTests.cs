@@ -29,8 +29,6 @@ public class StoreTests : GameTest
         return p;
     }
 
-    static bool IsOpen(Popups p) { return p.transform.localScale.Equals(Vector3.one); }
-
     static string Text(Transform t, string path) { return t.FindChild(path).GetComponent<Text>().text; }
 
     // The MyBrirolio_Score scene: list, detail with its lock and return buttons, sort bar, confirm and shortage popups.

@@ -27,7 +27,8 @@ namespace GameServer
             s.Routes["/mybrirolio/detail/partner"] = r => { st.Partner = r.Form.G("monster_id"); return J.Ok(); };
             s.Routes["/mybrirolio/synthesis/estimate"] = r => Synthesis(st, r, false);
             s.Routes["/mybrirolio/synthesis/index"] = r => Synthesis(st, r, true);
-            s.Routes["/mybrirolio/album/index"] = r => J.Ok("album_list", st.Creatures.GroupBy(c => c["monster_number"]).Select(g => J.P(g.First(), "monster_number", "monster_name", "rank")));
+            s.Routes["/mybrirolio/album/index"] = r => J.Ok("album_list", st.Creatures.Where(c => c["user_id"] == st.User(r)["user_id"])
+                .GroupBy(c => c["monster_number"]).Select(g => J.P(g.First(), "monster_number", "monster_name")));
             s.Routes["/mybrirolio/skill/sp_table"] = r => J.Ok("sp_table", st.SpTable);
             s.Routes["/mybrirolio/skill/upgrade"] = r =>
             {
@@ -35,8 +36,8 @@ namespace GameServer
                 var sk = st.Skills[c["monster_id"]].First(x => x["skill_id"] == r.Form.G("skill_id"));
                 return J.Ok("skill_level", sk.Inc("skill_level", 1), "skill_point", c.Inc("skill_point", -J.I(r.Form.G("cost"))));
             };
-            s.Routes["/mybrirolio/get/index"] = r => { var c = st.Awaken(r.Form.G("recipe_id")); return J.Ok("monster_id", c["monster_id"], "monster_number", c["monster_number"]); };
-            s.Routes["/myrecipe/tutorial/index"] = r => J.Ok("monster_id", st.NewCreature(r.Form.G("monster_number"))["monster_id"]);
+            s.Routes["/mybrirolio/get/index"] = r => { var c = st.Awaken(r.Form.G("recipe_id"), st.User(r)["user_id"]); return J.Ok("monster_id", c["monster_id"], "monster_number", c["monster_number"]); };
+            s.Routes["/myrecipe/tutorial/index"] = r => J.Ok("monster_id", st.NewCreature(r.Form.G("monster_number"), st.User(r)["user_id"])["monster_id"]);
         }
 
         static JsonObject Info(Row c) { var o = J.P(c, InfoKeys); o["curLv"] = c["level"]; return o; }

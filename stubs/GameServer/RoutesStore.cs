@@ -10,7 +10,7 @@ namespace GameServer
         {
             var st = s.State;
             s.Routes["/myrecipe/mylist/index"] = r => J.Ok("myrecipe", st.Recipes);
-            s.Routes["/myrecipe/mylist/used"] = r => { st.Awaken(r.Form.G("recipe_id")); return J.Ok(); };
+            s.Routes["/myrecipe/mylist/used"] = r => { st.Awaken(r.Form.G("recipe_id"), st.User(r)["user_id"]); return J.Ok(); };
             s.Routes["/myrecipe/mylist/release"] = r =>
             {
                 var rc = st.Recipes.First(x => x["recipe_id"] == r.Form.G("recipe_id"));

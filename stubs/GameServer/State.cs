@@ -85,15 +85,20 @@ namespace GameServer
         {
             var c = R("monster_id", id, "monster_number", number, "monster_name", name, "monster_type", type, "rank", rank, "level", level, "maxLv", maxLv,
                 "attack", attack, "defense", defense, "hp", hp, "skill_point", sp, "curExp", curExp, "nextExp", nextExp, "protect", protect, "regdate", regdate,
-                "flavor", name + " sings.", "monster_mold", "0", "monster_personal", "0");
+                "flavor", name + " sings.", "monster_mold", "0", "monster_personal", "0", "user_id", "1");
             Creatures.Add(c);
             Skills[id] = new List<Row>();
             for (int i = 0; i + 1 < skills.Length; i += 2) Skills[id].Add(R("skill_id", skills[i], "skill_level", skills[i + 1]));
             return c;
         }
 
-        public Row NewCreature(string number) =>
-            AddCreature("" + NextId++, number, NameOf(number), new[] { "2", "1", "3", "0" }[(J.I(number) + 3) % 4], "0", "1", "30", "100", "80", "300", "0", "0", "100", "0", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), "62", "1");
+        // A new creature belongs to the user given (the album lists a user's own).
+        public Row NewCreature(string number, string user_id)
+        {
+            var c = AddCreature("" + NextId++, number, NameOf(number), new[] { "2", "1", "3", "0" }[(J.I(number) + 3) % 4], "0", "1", "30", "100", "80", "300", "0", "0", "100", "0", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), "62", "1");
+            c["user_id"] = user_id;
+            return c;
+        }
 
         public Row Creature(string id) => Creatures.FirstOrDefault(c => c["monster_id"] == id);
 
@@ -110,13 +115,13 @@ namespace GameServer
         }
 
         // A used recipe becomes an owned creature once; later calls return the same creature.
-        public Row Awaken(string recipe_id)
+        public Row Awaken(string recipe_id, string user_id)
         {
             if (Awakened.TryGetValue(recipe_id, out var id)) return Creature(id);
             var r = Recipes.FirstOrDefault(x => x["recipe_id"] == recipe_id);
             if (r == null) return null;
             Recipes.Remove(r);
-            var c = NewCreature(r["monster_number"]);
+            var c = NewCreature(r["monster_number"], user_id);
             Awakened[recipe_id] = c["monster_id"];
             return c;
         }
