@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Fabric.Twitter;
 using LitJson;
 using UnityEngine;
@@ -448,7 +449,7 @@ public class HomeTests : GameTest
         Child(node, "Image").AddComponent<Image>();
         Child(node, "Lock").AddComponent<Image>().enabled = false;
         story.node_act = node;
-        story._Story_text_set.Story_background_splites = new[] { new Sprite("chapter0"), new Sprite("chapter1"), new Sprite("chapter2") };
+        story._Story_text_set.Story_background_splites = Enumerable.Range(0, 13).Select(i => new Sprite("chapter" + i)).ToArray();
         story._Story_text_set.Story_background.SetActive(false);
         Engine.Step();
         return story;
@@ -486,6 +487,24 @@ public class HomeTests : GameTest
         Assert.Equal(new[] { false, true, true }, new[] { locks.lock_icons[0].activeSelf, locks.lock_icons[1].activeSelf, locks.lock_icons[12].activeSelf });
         Assert.True(locks.act_Buttons[0].enabled && !locks.act_Buttons[1].enabled);
         Assert.Equal("1", (string)JsonMapper.ToObject(Save_Json.FileLoad("Achievement"))["Open_Story"][0]["value"]);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void Story_every_chapter_opened_at_rank_62_has_an_act_to_read()
+    {
+        Story_create_node story = StoryScene(62);
+        Transform list = story.parent.transform;
+        for (int chapter = 0; chapter < 13; chapter++)
+        {
+            story.OnClick("" + chapter);
+            Engine.Step();
+            Assert.False(Get<Image>(list.GetChild(0), "Lock").enabled);
+            if (chapter != 3 && chapter != 12) continue;
+            Get<Button>(list.GetChild(0), "Button").onClick.Invoke();
+            Assert.Equal("chapter" + chapter, story._Story_text_set.Story_background_image.sprite.name);
+            Assert.Equal("第" + (chapter + 1) + "章 第1話\n（本文）\n", story._Story_text_set.Story_text.text);
+        }
         Assert.Empty(Engine.Exceptions);
     }
 
