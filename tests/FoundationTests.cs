@@ -104,8 +104,7 @@ public class FoundationTests : GameTest
         server.Fail("/user/serial/index", 503);
         Assert.Null(Post(post).Current as string);
         Assert.Equal("サーバーメンテナンス中です。", PopupText(popup));
-        Assert.Equal(Popups.State.Open, popup.state);
-        Assert.Equal(Vector3.one, popup.transform.localScale);
+        Assert.True(IsOpen(popup));
 
         server.Reply("/user/serial/index", "{\"result\":1,\"message\":\"無効なシリアルコードです。\"}");
         Assert.Null(Post(post).Current as string);
@@ -124,6 +123,6 @@ public class FoundationTests : GameTest
         Assert.False(popup.transform.FindChild("Background/return").gameObject.activeSelf);
         Assert.False(popup.transform.FindChild("Background/Retry").gameObject.activeSelf);
         Assert.True(popup.transform.FindChild("Background/Store").gameObject.activeSelf);
-        Assert.Equal(Popups.State.Open, popup.state);
+        Assert.True(IsOpen(popup));
     }
 }

@@ -54,6 +54,16 @@ public abstract class GameTest : IDisposable
         return server.Requests.FindAll(r => r.Path == path).Count;
     }
 
+    // A popup as the scenes hold it: closed (scale zero) until its open tween runs.
+    protected static Popups Popup(string name)
+    {
+        Popups popup = Engine.Wire<Popups>(name);
+        popup.close.from = Vector3.one;
+        popup.close.to = Vector3.zero;
+        popup.transform.localScale = Vector3.zero;
+        return popup;
+    }
+
     // The Retry popup as the scenes hold it: Background with message, return, Retry and Store.
     protected static Popups RetryPopup()
     {

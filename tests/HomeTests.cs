@@ -349,7 +349,7 @@ public class HomeTests : GameTest
         SelectPost hub = Hub();
         Popups retry = Engine.Find<Popups>();
         serial_code_Post serial = Engine.Wire<serial_code_Post>();
-        Popups confirm = serial._serial_code_confirme = Engine.Wire<Popups>("Confirm");
+        Popups confirm = serial._serial_code_confirme = Popup("Confirm");
         Engine.Step();
 
         serial.post_make();
@@ -361,7 +361,7 @@ public class HomeTests : GameTest
         serial.post_make();
         Engine.Run(0.5f);
         Assert.Equal("シリアルコードを受け付けました。", serial.serial_code_message.text);
-        Assert.Equal(Popups.State.Open, confirm.state);
+        Assert.True(IsOpen(confirm));
         Assert.False(serial.nowLoading.activeSelf);
         Assert.Equal(26, hub.last_post);
 
@@ -369,7 +369,7 @@ public class HomeTests : GameTest
         serial.post_make();
         Engine.Run(0.5f);
         Assert.Equal("無効なシリアルコードです。", PopupText(retry));
-        Assert.Equal(Popups.State.Open, retry.state);
+        Assert.True(IsOpen(retry));
 
         Engine.LoadScene("");
         user.data_version = "0.0.0";

@@ -20,15 +20,6 @@ public class StoreTests : GameTest
     Brirolio_sore_lock_Post lockPost;
     Popups confirm, shortage;
 
-    static Popups Popup(string name)
-    {
-        Popups p = Engine.Wire<Popups>(name);
-        p.close.from = Vector3.one;
-        p.close.to = Vector3.zero;
-        p.transform.localScale = Vector3.zero;
-        return p;
-    }
-
     static string Text(Transform t, string path) { return t.FindChild(path).GetComponent<Text>().text; }
 
     // The MyBrirolio_Score scene: list, detail with its lock and return buttons, sort bar, confirm and shortage popups.

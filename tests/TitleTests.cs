@@ -40,6 +40,7 @@ public class TitleTests : GameTest
     {
         Engine.RegisterScene("Title", BuildTitle);
         Engine.LoadScene("Title");
+        Engine.Step();
     }
 
     static JsonData Load(string name)
@@ -115,7 +116,7 @@ public class TitleTests : GameTest
         title.OnTapStart();
         Engine.Run(1);
         Assert.Equal("更新データがあります。タイトルへ移動します。", PopupText(popup));
-        Assert.Equal(Popups.State.Open, popup.state);
+        Assert.True(IsOpen(popup));
         hub.retry();
         Assert.True(Engine.RunUntil(InMenu, 10));
         Assert.Equal(2, Requests("/user/login/index"));
@@ -148,7 +149,7 @@ public class TitleTests : GameTest
         title.OnTapStart();
         Engine.Run(5);
         Assert.Equal("Title", SceneManager.GetActiveScene().name);
-        Assert.Equal(Popups.State.Open, Engine.Find<Popups>().state);
+        Assert.True(IsOpen(Engine.Find<Popups>()));
         Assert.Equal("", Engine.Asset<User_DATA>().user_id);
         Assert.Equal("", Save_Json.FileLoad("Brirolio_organization_1"));
         Assert.Equal(0, Requests("/user/login_bonus/index"));

@@ -22,7 +22,6 @@ public class WorldTests : GameTest
 
     static T[] Make<T>(int n) where T : Component { return Enumerable.Range(0, n).Select(i => new GameObject(typeof(T).Name + i).AddComponent<T>()).ToArray(); }
     static Sprite[] Sprites(int n) { return Enumerable.Range(0, n).Select(i => new Sprite("s" + i)).ToArray(); }
-    static Popups Popup(string name) { return Engine.Wire<Popups>(name); }
     static string[] Column(GameObject content, string path)
     {
         return content.transform.Cast<Transform>().Select(t => t.FindChild(path).GetComponent<Text>().text).ToArray();
@@ -246,7 +245,7 @@ public class WorldTests : GameTest
         server.Fail("/user/purchase/stage", 503);
         buy.Buy_post_make();
         Engine.Run(0.5f);
-        Assert.Equal(Popups.State.Open, Engine.Find<Popups>().state);
+        Assert.True(IsOpen(Engine.Find<Popups>()));
         Assert.Equal(0, music.Stage_purchase["2"]);
         hub.retry();
         Engine.Run(0.5f);
@@ -294,7 +293,7 @@ public class WorldTests : GameTest
         user.stamina = 4;
         play.Onclick();
         Engine.Run(0.5f);
-        Assert.Equal(Popups.State.Open, Get<Popups>(play._Cheack_Stamina, "StaminaPopUP").state);
+        Assert.True(IsOpen(Get<Popups>(play._Cheack_Stamina, "StaminaPopUP")));
         Assert.Equal(4, user.stamina);
 
         user.stamina = 30;
@@ -428,14 +427,14 @@ public class WorldTests : GameTest
         Assert.Equal("sprite_frame_1", Get<Image>(detail, "VoteUserIconFrame").sprite.name);
         Button[] buttons = Get<Button[]>(detail, "VoteButtons");
         Assert.True(buttons[0].gameObject.activeSelf && buttons[0].interactable);
-        Assert.Equal(Popups.State.Open, Get<Popups>(detail, "_UserDetailPopup").state);
+        Assert.True(IsOpen(Get<Popups>(detail, "_UserDetailPopup")));
 
         vote.call_post(false);
         Engine.Run(1);
         Assert.Equal(new[] { "0", "1" }, server.State.VoteList.Select(v => v["vote_flg"]));
         Assert.Equal("1", list.vote_flag["12"]);
         Assert.Equal("投票が完了しました。", Get<Text>(vote, "ConfirmText").text);
-        Assert.Equal(Popups.State.Open, Get<Popups>(vote, "_ConfirmPopup").state);
+        Assert.True(IsOpen(Get<Popups>(vote, "_ConfirmPopup")));
 
         // Alice's detail now offers moving the vote from Bob.
         content.transform.GetChild(0).GetComponent<SurvivalEventNodes>().OnClick();
