@@ -199,6 +199,18 @@ public class PlayTests : PlayTest
     }
 
     [Fact]
+    public void Song02_on_normal_plays_its_own_chart_to_the_result()
+    {
+        Game_Config config = PlayScene("Normal");
+        Music.now_select_difficult = "NORMAL"; Music.now_select_Music = "2";
+        Music.now_select_audio_name = "song02"; Music.now_select_source_path = "MusicalScores/Normal/song02n";
+        Play(config, 0, 99, new Dictionary<double, double> { [2.50] = 0.066 });
+        Assert.True(RunToResult(config));
+        Assert.Equal(new[] { 8, 1, 0, 0, 0 }, Score.My_Decision_Count);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void Notes_left_alone_are_each_scored_once_as_a_miss()
     {
         Game_Config config = PlayScene("Normal");
