@@ -576,14 +576,16 @@ public class Attach_Music : MonoBehaviour
     }
 
     /// <summary>
-    /// Stops the preview only while audio is playing; if the coroutine is still in its delay or
-    /// loading, it continues and starts playback afterwards.
+    /// Stops the preview, also while it is still in its delay or loading.
     /// </summary>
     public void OnClose()
     {
-        if (_World_Config._AudioSource.isPlaying)
+        if (coroutine != null)
         {
             StopCoroutine(coroutine);
+        }
+        if (_World_Config._AudioSource.isPlaying)
+        {
             _World_Config._AudioSource.Stop();
         }
     }

@@ -24,8 +24,7 @@ public class AutoScrolle : MonoBehaviour
             BunneresPos[i] = Bunneres[i].transform.localPosition;
         }
 
-        // The interval subscription is never disposed, so the timer runs for the component's whole
-        // life.
+        // The interval subscription ends when this object is destroyed.
         Observable.Interval(System.TimeSpan.FromSeconds(7))
             .Subscribe(_ =>
             {
@@ -37,7 +36,7 @@ public class AutoScrolle : MonoBehaviour
                 {
 
                 }
-            });
+            }).AddTo(this);
 
     }
     IEnumerator scrolle()

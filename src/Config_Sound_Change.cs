@@ -48,9 +48,12 @@ public class Config_Sound_Change : MonoBehaviour
             BGM = BGM + value;
             BGM_text.text = "" + BGM;
             PlayerPrefs.SetInt("BGM", BGM);
-                // Volume is step / 20, for example 5 gives 0.25; GameBGM must have been found
-                // here, since a null reference throws.
-                GameBGM.volume = (float)PlayerPrefs.GetInt("BGM", 5) / 20f;
+                // Volume is step / 20, for example 5 gives 0.25; GameBGM is set only where the
+                // scene has one.
+                if (GameBGM != null)
+                {
+                    GameBGM.volume = (float)PlayerPrefs.GetInt("BGM", 5) / 20f;
+                }
                 taiming.volume = (float)PlayerPrefs.GetInt("BGM", 5) / 20f;
         }
     }

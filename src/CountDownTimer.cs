@@ -19,7 +19,7 @@ public class CountDownTimer : MonoBehaviour {
 		.Where(_ => _User_DATA.leamingTime > 0)
 		.Subscribe(_ => {
 		countDown();
-		});
+		}).AddTo(this);
 	}
 
 	void countDown(){

@@ -23,7 +23,7 @@ public class GlobalCoroutine : MonoBehaviour
   IEnumerator Do(IEnumerator src)
   {
     while (src.MoveNext())
-      yield return null;
+      yield return src.Current;
     // The helper object removes itself when the coroutine ends.
     Destroy(gameObject);
   }

@@ -156,8 +156,8 @@ public class InputManager : MonoBehaviour
         // Only slots 0 and 1 have hold effects, so a third touch or more shares slot 1.
         if (touch_count > 1) touch_count = 1;   //タッチは三箇所以上は見ない
 
-        // Runs before the switch, so every phase returns here unless touch_flag is already set.
-        // The Began branch below returns as well once the flag is set.
+        // A new note's flag is null and passes; false marks a dropped hold, which no phase judges
+        // again. The Began branch below returns once the flag is set.
         if (_Note.touch_flag == false)
         {
             return;

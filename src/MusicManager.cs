@@ -19,7 +19,7 @@ public class MusicManager : MonoBehaviour
         _Config._AudioSource.Play();
         // 曲終了次第演出を変更
         Observable.Timer(TimeSpan.FromSeconds(_Config._AudioSource.clip.length + 2))
-            .Subscribe(_ => _Config._GameController.SetPhase("GameOver"));
+            .Subscribe(_ => _Config._GameController.SetPhase("GameOver")).AddTo(this);
     }
 
     void Start()

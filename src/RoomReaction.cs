@@ -29,7 +29,7 @@ public class RoomReaction : MonoBehaviour
         Onclick();
 
         Observable.Interval(TimeSpan.FromSeconds(1))
-        .Subscribe(x => { time++;});
+        .Subscribe(x => { time++;}).AddTo(this);
 
         // Onclick resets time to 0, so this fires once each time the counter reaches 20.
         this.ObserveEveryValueChanged(_ => time)
@@ -40,7 +40,7 @@ public class RoomReaction : MonoBehaviour
         // line.
         Observable.Interval(TimeSpan.FromSeconds(1))
         .Where(_ => time > 3)
-        .Subscribe(_ => { textOff();});
+        .Subscribe(_ => { textOff();}).AddTo(this);
 
         // Hours 6, 12, 17, 20 and 0 match no range below, so the previous key is kept through
         // those hours.

@@ -988,12 +988,12 @@ public class Skills : MonoBehaviour
             }
 
             SNS_massage[1].gameObject.SetActive(false);
-            // Bubble 0 fades out while bubble 1 is hidden at once. Bubble 1 is hidden again after
-            // the fade delay.
+            // Bubble 0 fades out while bubble 1 is hidden at once. Bubble 0 is hidden after the
+            // fade delay.
             SNS_massage[0].CrossFade("fade_out", 0, 0, 0);
 
             yield return new WaitForSeconds(0.2f);
-            SNS_massage[1].gameObject.SetActive(false);
+            SNS_massage[0].gameObject.SetActive(false);
 
         }
         else

@@ -56,7 +56,7 @@ public class StaminaManager : MonoBehaviour {
 				Observable.Interval(TimeSpan.FromSeconds(1))
 				.Subscribe(x => {
 					countDown();
-				});
+				}).AddTo(this);
 			} 
 			);
 

@@ -11,11 +11,12 @@ public class WebDisplay : MonoBehaviour
     }
 
     /// <summary>
-    /// Each call makes a new WebViewObject; closeWebView only hides the most recent one.
+    /// Each call replaces the previous WebViewObject; closeWebView hides the current one.
     /// </summary>
     public void OnClick(string url)
     {
         Button.SetActive(true);
+        if (webViewObject != null) Destroy(webViewObject.gameObject);
         webViewObject = (new GameObject("WebViewObject")).AddComponent<WebViewObject>();
         webViewObject.Init((msg) => { if (msg == "clicked") { return; } });
 

@@ -51,16 +51,16 @@ public class sort_score : MonoBehaviour
             Sort_order_text.text = "降順";
             _ButtonImage.sprite = Sort_images[0];
             sort_order = true;
-
-            //デフォルトだと、最初「作成日時」降順の状態からスタートするため。
-            if(PlayerPrefs.GetInt("Sort_score", 0) == 0)
-            {
-                OnSort();
-            }
         }
         // Setting a different value fires onValueChanged, which is expected to call OnSort.
-        // Setting the same value does not fire it.
-        _Sort_Dropdown.value = PlayerPrefs.GetInt("Sort_score", 0);
+        // Setting the same value does not fire it, so that case sorts here.
+        int value = PlayerPrefs.GetInt("Sort_score", 0);
+        //デフォルトだと、最初「作成日時」降順の状態からスタートするため。
+        if(_Sort_Dropdown.value == value)
+        {
+            OnSort();
+        }
+        _Sort_Dropdown.value = value;
 
 
     }

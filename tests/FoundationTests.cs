@@ -84,6 +84,19 @@ public class FoundationTests : GameTest
     }
 
     [Fact]
+    public void GlobalCoroutine_keeps_the_waits_its_routine_yields_then_removes_its_object()
+    {
+        bool done = false;
+        IEnumerator Routine() { yield return new WaitForSeconds(1); done = true; }
+        GlobalCoroutine.Go(Routine());
+        Engine.Run(0.5f);
+        Assert.False(done);
+        Engine.Run(0.6f);
+        Assert.True(done);
+        Assert.Null(GameObject.Find("GlobalCoroutine"));
+    }
+
+    [Fact]
     public void Post_yields_the_body_on_success()
     {
         Popups popup = RetryPopup();

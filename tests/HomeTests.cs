@@ -90,6 +90,14 @@ public class HomeTests : GameTest
         Assert.Equal(44, user.stamina);
         Assert.Equal("44", Saved("stamina", "stamina"));
         Assert.Equal(1800, user.leamingTime);
+
+        // Coming back to Menu, only the new scene's timers count: one second a second.
+        Engine.LoadScene("Menu");
+        Engine.Run(0.1f);
+        int rest = user.restStaminaTime, learning = user.leamingTime;
+        Engine.Run(3f);
+        Assert.Equal(rest - 3, user.restStaminaTime);
+        Assert.Equal(learning - 3, user.leamingTime);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -143,6 +151,18 @@ public class HomeTests : GameTest
         Assert.Equal(new float[] { 2000, 0, 1000 }, Array.ConvertAll(banners, b => b.transform.localPosition.x));
         Engine.Run(7f);
         Assert.Equal(new float[] { 1000, 2000, 0 }, Array.ConvertAll(banners, b => b.transform.localPosition.x));
+
+        // Once the scene is gone its timer no longer tries to start a slide.
+        System.IO.TextWriter stdout = Console.Out;
+        System.IO.StringWriter log = new System.IO.StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            Engine.LoadScene("");
+            Engine.Run(8f);
+        }
+        finally { Console.SetOut(stdout); }
+        Assert.DoesNotContain("AutoScrolle", log.ToString());
     }
 
     [Fact]
@@ -200,6 +220,14 @@ public class HomeTests : GameTest
 
         click.apply();
         Assert.Equal("apply", seSource.lastOneShot.name);
+
+        // A scene without the menu music still saves the step and sets the timing sound.
+        Engine.LoadScene("");
+        sound = Engine.Wire<Config_Sound_Change>();
+        Engine.Step();
+        sound.OnBGMChanged(1);
+        Assert.Equal(7, PlayerPrefs.GetInt("BGM"));
+        Assert.Equal(0.35f, sound.taiming.volume, 3);
         Assert.Empty(Engine.Exceptions);
     }
 

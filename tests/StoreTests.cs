@@ -326,13 +326,15 @@ public class StoreTests : GameTest
     public void Scores_sort_by_date_as_text_and_by_number_and_cost_as_numbers_in_both_orders()
     {
         server.State.Recipes.Clear();
+        server.State.Recipes.Add(Recipe("2", "5", "B", "0", "100", "2020-02-03 10:00:00"));
         server.State.Recipes.Add(Recipe("1", "12", "A", "0", "20", "2020-02-01 10:00:00"));
         server.State.Recipes.Add(Recipe("3", "9", "C", "0", "9", "2020-02-02 10:00:00"));
-        server.State.Recipes.Add(Recipe("2", "5", "B", "0", "100", "2020-02-03 10:00:00"));
         SignIn();
         PlayerPrefs.SetInt("Sort_score_order", 1);
         ScoreScene();
+        // The saved ascending date order is applied on the first visit too.
         Assert.Equal("1,3,2", Nodes());
+        Assert.Equal("1,3,2", string.Join(",", scores.sort_brirolio_id));
         Assert.Equal("昇順", sort.Sort_order_text.text);
 
         string Sorted(int key) { sort._Sort_Dropdown.value = key; Engine.Step(); return Nodes(); }

@@ -225,6 +225,7 @@ namespace UnityEngine
             if (o is GameObject g)
             {
                 if (g.activeInHierarchy) GameObject.Propagate(g, false);
+                SendOnDestroy(g);
                 g.transform.parentT?.children.Remove(g.transform);
                 g.transform.parentT = null;
                 Kill(g);
@@ -232,11 +233,18 @@ namespace UnityEngine
             else if (o is Component c)
             {
                 if (c is Transform) return;
-                if (c is MonoBehaviour mb) mb.Deactivate();
+                if (c is MonoBehaviour mb) { mb.Deactivate(); if (mb.awoken) Send(mb, "OnDestroy"); }
                 c.gameObject.components.Remove(c);
                 c.destroyed = true;
             }
             else o.destroyed = true;
+        }
+
+        // OnDestroy reaches each script of the tree that has been awoken, as in Unity.
+        static void SendOnDestroy(GameObject g)
+        {
+            foreach (Component c in g.components.ToArray()) if (c is MonoBehaviour mb && mb.awoken) Send(mb, "OnDestroy");
+            foreach (Transform t in g.transform.children.ToArray()) SendOnDestroy(t.gameObject);
         }
 
         static void Kill(GameObject g)
