@@ -34,6 +34,7 @@ public class Achievement_load_json : MonoBehaviour
         }
         catch
         {
+            nowLoading.SetActive(false);
             yield break;
         }
         nowLoading.SetActive(false);

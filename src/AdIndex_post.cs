@@ -45,12 +45,13 @@ public class AdIndex_post : MonoBehaviour
 
     try
     {
-      // If the reply is not valid JSON, the coroutine stops here, the loading overlay stays on and
-      // no cooldown is set.
+      // If the reply is not valid JSON, the coroutine stops here, the loading overlay is hidden
+      // and no cooldown is set.
       update = JsonMapper.ToObject((string)Post_Corutine.Current);
     }
     catch
     {
+      nowLoading.SetActive(false);
       yield break;
     }
 

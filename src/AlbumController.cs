@@ -44,6 +44,7 @@ public class AlbumController : MonoBehaviour
 		}
 		catch
 		{
+			nowLoading.SetActive(false);
 			yield break;
 		}
 		make_nodes(jsondata["album_list"]);

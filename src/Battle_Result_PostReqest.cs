@@ -175,11 +175,12 @@ public class Battle_Result_PostReqest : MonoBehaviour {
         JsonData jsondata;
         try {
             // Post yields nothing on timeout, HTTP error or a nonzero result, so Current is not a
-            // JSON string. Parsing then fails and the screen stays under the loading cover, with
-            // the retry popup left to handle it.
+            // JSON string. Parsing then fails, nowLoading is hidden and the retry popup is left to
+            // handle it.
             jsondata = JsonMapper.ToObject((string)Post_Corutine.Current);
         }
         catch {
+            nowLoading.SetActive(false);
             yield break;
         }
         // Rewards must be applied before the fade and before dilay starts the result display that

@@ -50,12 +50,13 @@ public class Brirolio_Awake_Post : MonoBehaviour
         JsonData jsondata;
         try
         {
-            // If the response cannot be parsed, the coroutine ends here, so the loading overlay
-            // stays active and no shards are deducted.
+            // If the response cannot be parsed, the coroutine ends here: the loading overlay is
+            // hidden and no shards are deducted.
             jsondata = JsonMapper.ToObject((string)Post_Corutine.Current);
         }
         catch
         {
+            nowLoading.SetActive(false);
             yield break;
         }
         //データ取得後に以下を実行

@@ -52,6 +52,7 @@ public class Brirolio_score_sale_Post : MonoBehaviour
         }
         catch
         {
+            nowLoading.SetActive(false);
             yield break;
         }
         //データ取得後に以下を実行

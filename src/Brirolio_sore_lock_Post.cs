@@ -59,6 +59,7 @@ public class Brirolio_sore_lock_Post : MonoBehaviour
         }
         catch
         {
+            nowLoading.SetActive(false);
             yield break;
         }
         //データ取得後に以下を実行

@@ -121,5 +121,6 @@ public class BundleDownload : MonoBehaviour
         {
             System.IO.File.WriteAllBytes(Application.persistentDataPath + "/" + name, www.bytes);
         }
+        www.Dispose();
     }
 }

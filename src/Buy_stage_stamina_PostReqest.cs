@@ -166,6 +166,7 @@ public class Buy_stage_stamina_PostReqest : MonoBehaviour {
 			jsondata = JsonMapper.ToObject ((string)Post_Corutine.Current);
 		}catch{
 			flag = true;
+			nowLoading.SetActive (false);
 			yield break;
 		}
 		set_parametor (jsondata);

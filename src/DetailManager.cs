@@ -443,9 +443,8 @@ public class DetailManager : MonoBehaviour {
             }
         }
 
-        // The cached list gets the requested state even when the server reported failure, so it
-        // can differ from what the detail view shows.
-        resource.my_brirolio_list[brirolio_id].protect = p;
+        // The cached list keeps the state the detail view shows.
+        resource.my_brirolio_list[brirolio_id].protect = _API_Detail.brirolio_info.protect;
 
         m_o_Controlelr.nowLoading.SetActive(false);
     }

@@ -39,6 +39,7 @@ public class Download_PostReqest : MonoBehaviour {
         if (!string.IsNullOrEmpty(www.error)){
             print(www.error);
         }
+        www.Dispose();
         nowLoading.SetActive(false);
     }
 }

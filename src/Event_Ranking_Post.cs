@@ -44,11 +44,12 @@ public class Event_Ranking_Post : MonoBehaviour
         JsonData jsondata;
         try
         {
-            // On unparseable response the coroutine stops here and nowLoading stays active.
+            // On unparseable response the coroutine stops here and nowLoading is hidden.
             jsondata = JsonMapper.ToObject((string)Post_Corutine.Current);
         }
         catch
         {
+            nowLoading.SetActive(false);
             yield break;
         }
         Debug.Log((string)Post_Corutine.Current);

@@ -77,6 +77,7 @@ public class ItemBuyConfirmPopup_post : MonoBehaviour
         }
         catch
         {
+            nowLoading.SetActive(false);
             yield break;
         }
         yield return new WaitForSeconds(0.3f);

@@ -78,11 +78,21 @@ public class Postrequests : MonoBehaviour
                 }
                 yield break;
 			}
-            JsonData jsondata = JsonMapper.ToObject(www.text);
+            JsonData jsondata;
+            int result;
+            try{
+                jsondata = JsonMapper.ToObject(www.text);
+                result = (int)jsondata["result"];
+            }
+            catch{
+                // A body that is not JSON or has no result shows the popup with its current text.
+                Retry.OtherOpen();
+                yield break;
+            }
             // A nonzero result in the body is an app error; 600 forces an update by hiding return
             // and retry and showing the store button.
-            if ((int)jsondata["result"] != 0){
-                if((int)jsondata["result"] == 600){
+            if (result != 0){
+                if(result == 600){
                     Text Message = Retry.transform.FindChild("Background/message").GetComponent<Text>();
                     Message.text = "アプリの更新があります。\nアプリをアップデートしてください。";
 					GameObject _return = Retry.transform.FindChild ("Background/return").gameObject;

@@ -51,8 +51,7 @@ public class Present_PostReqest : MonoBehaviour
     }
 
     /// <summary>
-    /// On a parse failure the coroutine exits with the loading overlay still shown, so the screen
-    /// stays blocked.
+    /// On a parse failure the coroutine exits with the loading overlay hidden.
     /// </summary>
     IEnumerator StartPost(byte[] rawData, string url)
     {
@@ -67,6 +66,7 @@ public class Present_PostReqest : MonoBehaviour
         }
         catch
         {
+            nowLoading.SetActive(false);
             yield break; 
         }
         set_parametor(jsondata);

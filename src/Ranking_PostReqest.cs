@@ -61,11 +61,12 @@ public class Ranking_PostReqest : MonoBehaviour
         try
         {
             // If the response is not valid JSON the coroutine ends here and the loading indicator
-            // stays on.
+            // is hidden.
             jsondata = JsonMapper.ToObject((string)Post_Corutine.Current);
         }
         catch
         {
+            nowLoading.SetActive(false);
             yield break;
         }
 

@@ -221,8 +221,9 @@ public class Result_PostReqest : MonoBehaviour
         }
         catch
         {
-            // If the response cannot be parsed, the coroutine stops here. nowLoading stays on and
+            // If the response cannot be parsed, the coroutine stops here. nowLoading is hidden and
             // the result screen is never started.
+            nowLoading.SetActive(false);
             yield break;
         }
         set_parametor(jsondata);

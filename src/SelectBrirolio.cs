@@ -206,6 +206,7 @@ public class SelectBrirolio : MonoBehaviour
 		}
 		catch
 		{
+			m_nowloading.SetActive(false);
 			yield break;
 		}
 

@@ -110,7 +110,8 @@ public class Select_organization : MonoBehaviour {
 		}
 		catch
 		{
-			// On a parse failure the loading overlay stays up and the slot keeps its old unit.
+			// On a parse failure the loading overlay is hidden and the slot keeps its old unit.
+			nowLoading.SetActive(false);
 			yield break;
 		}
 		set_parametor(jsondata);

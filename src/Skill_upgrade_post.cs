@@ -43,6 +43,7 @@ public class Skill_upgrade_post : MonoBehaviour
 		}
 		catch
 		{
+			nowLoading.SetActive(false);
 			yield break;
 		}
 		set_parametor(jsondata);

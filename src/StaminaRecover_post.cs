@@ -105,10 +105,11 @@ public class StaminaRecover_post : MonoBehaviour {
 		yield return coroutine;
 		JsonData jsondata;
 		try{
-			// An unparsable response ends the coroutine with the loading overlay still shown and
-			// no stamina added.
+			// An unparsable response ends the coroutine with the loading overlay hidden and no
+			// stamina added.
 			jsondata= JsonMapper.ToObject((string)Post_Corutine.Current);
 		}catch{
+			nowLoading.SetActive(false);
 			yield break;
 		}
 

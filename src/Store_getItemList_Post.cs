@@ -46,6 +46,7 @@ public class Store_getItemList_Post : MonoBehaviour
         }
         catch
         {
+            nowLoading.SetActive(false);
             yield break;
         }
         nowLoading.SetActive(false);

@@ -30,11 +30,12 @@ public class SurvivalEventRegister_post : MonoBehaviour {
 		Coroutine coroutine=StartCoroutine(Post_Corutine);
 		yield return coroutine;
 		JsonData jsondata;
-		// On a parse failure the coroutine stops with the loading overlay still shown and no
+		// On a parse failure the coroutine stops with the loading overlay hidden and no
 		// animation plays.
 		try{
 			jsondata=LitJson.JsonMapper.ToObject((string)Post_Corutine.Current);
 		}catch{
+			nowLoading.SetActive(false);
 			yield break;
 		}
 

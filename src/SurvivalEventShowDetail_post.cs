@@ -56,8 +56,9 @@ public class SurvivalEventShowDetail_post : MonoBehaviour
 		}
 		catch
 		{
-			// If the response does not parse as JSON, the coroutine ends here, before the loading
-			// overlay is hidden and before any field is filled.
+			// If the response does not parse as JSON, the coroutine ends here with the loading
+			// overlay hidden, before any field is filled.
+			this.nowLoading.SetActive(false);
 			yield break;
 		}
 		UnityEngine.Debug.Log((string)enumerator.Current);

@@ -31,6 +31,7 @@ public class SurvivalEventVoteList_post : MonoBehaviour
 		}
 		catch
 		{
+			this.nowLoading.SetActive(false);
 			yield break;
 		}
 		UnityEngine.Debug.Log((string)enumerator.Current);

@@ -42,6 +42,7 @@ public class SurvivalEventVote_post : MonoBehaviour
 		}
 		catch
 		{
+			this.nowLoading.SetActive(false);
 			yield break;
 		}
 

@@ -78,6 +78,7 @@ public class TitleController : MonoBehaviour
         }
         catch
         {
+            nowLoading.SetActive(false);
             yield break;
         }
         nowLoading.SetActive(false);
@@ -177,6 +178,7 @@ public class TitleController : MonoBehaviour
         }
         catch
         {
+            nowLoading.SetActive(false);
             yield break;
         }
         nowLoading.SetActive(false);

@@ -41,7 +41,8 @@ public class Update_orgBrirolio : MonoBehaviour
         }
         catch
         {
-            // On a parse failure the saved organization stays unchanged and nowLoading stays on.
+            // On a parse failure the saved organization stays unchanged and nowLoading is hidden.
+            nowLoading.SetActive(false);
             yield break;
         }
         set_parametor(jsondata);

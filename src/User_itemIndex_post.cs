@@ -44,10 +44,10 @@ public class User_itemIndex_post : MonoBehaviour
         }
         catch
         {
+            nowLoading.SetActive(false);
             yield break; 
         }
-        // The overlay is hidden before the data is rebuilt, so a parse failure above leaves it
-        // visible.
+        // The overlay is hidden before the data is rebuilt.
         nowLoading.SetActive(false);
         set_parametor(jsondata);
     }

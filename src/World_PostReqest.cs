@@ -132,7 +132,8 @@ public class World_PostReqest : MonoBehaviour
         catch
         {
             // If the reply is not valid JSON, the coroutine ends here. In that case nowLoading
-            // stays active, and _IndexWorld.init and FadeOut are not called.
+            // is hidden, and _IndexWorld.init and FadeOut are not called.
+            nowLoading.SetActive(false);
             yield break;
         }
         Debug.Log((string)Post_Corutine.Current);
@@ -363,10 +364,11 @@ public class World_PostReqest : MonoBehaviour
         //キャンペーン
         try
         {
+            // Each fetch replaces the stored kinds.
+            _Config._MUSIC_DATA.campaign_kind.Clear();
             for (int i = 0; i < jsondata["campaign_info"].Count; i++)
             {
                 // Kinds are stored so that Start can reopen the icons when it reuses the cache.
-                // This list is appended to, not cleared.
                 _Config._MUSIC_DATA.campaign_kind.Add((string)jsondata["campaign_info"][i]["kind"]);
                 _Campaign_Icon_Change.open_Campaign((string)jsondata["campaign_info"][i]["kind"]);
             }

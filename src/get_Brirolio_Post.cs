@@ -47,6 +47,7 @@ public class get_Brirolio_Post : MonoBehaviour
         }
         catch
         {
+            nowLoading.SetActive(false);
             yield break;
         }
         set_parametor(jsondata);

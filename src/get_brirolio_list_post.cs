@@ -84,8 +84,9 @@ public class get_brirolio_list_post : MonoBehaviour
 		}
 		catch
 		{
-			// If parsing fails, the loading overlay and fade stay as they are and the list stays
-			// empty.
+			// If parsing fails, the loading overlay is hidden, the fade stays as it is and the list
+			// stays empty.
+			nowLoading.SetActive(false);
 			yield break;
 		}
         nowLoading.SetActive(false);

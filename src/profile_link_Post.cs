@@ -47,7 +47,7 @@ public class profile_link_Post : MonoBehaviour
 
     /// <summary>
     /// Shows the loading overlay while the request runs; if the reply cannot be parsed as JSON the
-    /// coroutine exits with the overlay still visible.
+    /// coroutine exits with the overlay hidden.
     /// </summary>
     IEnumerator StartPost(byte[] rawData, string url)
     {
@@ -62,6 +62,7 @@ public class profile_link_Post : MonoBehaviour
         }
         catch
         {
+            nowLoading.SetActive(false);
             yield break;
         }
         set_parametor(jsondata);

@@ -39,7 +39,7 @@ public class serial_code_Post : MonoBehaviour
     }
 
     /// <summary>
-    /// On an unparsable reply the coroutine stops with the loading overlay still shown.
+    /// On an unparsable reply the coroutine stops with the loading overlay hidden.
     /// </summary>
     IEnumerator StartPost(byte[] rawData , string url )
     {
@@ -54,6 +54,7 @@ public class serial_code_Post : MonoBehaviour
         }
         catch
         {
+            nowLoading.SetActive(false);
             yield break;
         }
         set_parametor(jsondata);
