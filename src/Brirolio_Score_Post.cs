@@ -78,7 +78,7 @@ public class Brirolio_Score_Post : MonoBehaviour
         JsonData jsondata;
 
         try { jsondata = JsonMapper.ToObject((string)Post_Corutine.Current); }
-        catch { yield break; }
+        catch { nowLoading.SetActive(false); yield break; }
         //データ取得後に以下を実行
         set_parametor(jsondata);
 

@@ -349,6 +349,8 @@ public class CreatureTests : GameTest
         panel.OnClickSkill(0);
         Assert.True(panel.set_skill_Confirm_view.activeSelf);
 
+        Unreadable("/mybrirolio/skill/upgrade", upgrade.post_make, upgrade.nowLoading);
+        Assert.Equal("1", d._API_Detail.skill_list[0].skill_level);
         upgrade.post_make();
         Assert.True(Engine.RunUntil(() => !upgrade.nowLoading.activeSelf, 5));
         Assert.Equal("1", server.Requests.Last(r => r.Path == "/mybrirolio/skill/upgrade").Form["cost"]);
@@ -416,6 +418,10 @@ public class CreatureTests : GameTest
         node("103").Onclick();
         Assert.Null(org.data.brirolio_list[1]);
         Assert.Equal("-", org.Level[1].text);
+
+        Unreadable("/myunits/mylist/index", list.post_make, list.nowLoading);
+        Unreadable("/myunits/detail/index", org.post_make, org.nowLoading);
+        Assert.Null(org.data.brirolio_list[1]);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -441,6 +447,7 @@ public class CreatureTests : GameTest
         Engine.LoadScene("Album");
         Engine.Run(0.5f);
         Assert.True(IsOpen(Engine.Find<Popups>()));
+        Assert.False(album.nowLoading.activeSelf);
         Assert.Equal(0, album.Content.transform.childCount);
 
         album._SelectPost.retry();

@@ -114,6 +114,16 @@ public class FoundationTests : GameTest
         Popups popup = RetryPopup();
         Postrequests post = Engine.Wire<Postrequests>();
 
+        // An error page or an empty body opens the popup with its current text.
+        server.Reply("/user/serial/index", "<html>");
+        Assert.Null(Post(post).Current as string);
+        Assert.True(IsOpen(popup));
+        popup.Close();
+        server.Reply("/user/serial/index", "");
+        Assert.Null(Post(post).Current as string);
+        Assert.True(IsOpen(popup));
+        Assert.Empty(Engine.Exceptions);
+
         server.Fail("/user/serial/index", 503);
         Assert.Null(Post(post).Current as string);
         Assert.Equal("サーバーメンテナンス中です。", PopupText(popup));

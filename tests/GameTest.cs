@@ -49,6 +49,15 @@ public abstract class GameTest : IDisposable
         return user;
     }
 
+    // A reply to path that is not JSON (an error page): the request must not leave its loading overlay up.
+    protected void Unreadable(string path, Action send, GameObject overlay)
+    {
+        server.Reply(path, "<html>");
+        send();
+        Engine.Run(0.5f);
+        Assert.False(overlay.activeSelf);
+    }
+
     protected int Requests(string path)
     {
         return server.Requests.FindAll(r => r.Path == path).Count;

@@ -343,6 +343,7 @@ public class HomeTests : GameTest
         Assert.Equal("twitter", profile.Account_Icon.GetComponent<Image>().sprite.name);
         Assert.Equal("ログインアカウント", Get<Text>(link, "explain").text);
         Assert.False(link.nowLoading.activeSelf);
+        Unreadable("/user/profile/link", link.post_make, link.nowLoading);
 
         // Next visit: the linked account is shown instead of the link buttons.
         Engine.LoadScene("");
@@ -398,6 +399,7 @@ public class HomeTests : GameTest
         Engine.Run(0.5f);
         Assert.Equal("無効なシリアルコードです。", PopupText(retry));
         Assert.True(IsOpen(retry));
+        Assert.False(serial.nowLoading.activeSelf);
 
         Engine.LoadScene("");
         user.data_version = "0.0.0";

@@ -389,6 +389,9 @@ public class PlayTestsResult : PlayTest
         Assert.Equal(("1", "938000"), ((string)achievement["Play_count"][0]["value"], (string)achievement["Score_num"][0]["value"]));
         Assert.Equal("{\"exp\":\"30\"}", Save_Json.FileLoad("exp"));
         Assert.True(result.Return_Button.activeSelf);
+        Update_orgBrirolio org = Engine.Find<Update_orgBrirolio>();
+        Unreadable("/mybrirolio/detail/index", org.post_make, org.nowLoading);
+        Unreadable("/music/result/tune", post.post_make, post.nowLoading);
 
         returnSelectMusic back = Engine.Wire<returnSelectMusic>();
         lossStamina retry = Engine.Wire<lossStamina>();
@@ -435,6 +438,7 @@ public class PlayTestsResult : PlayTest
         Assert.Equal(("20", "80/200"), (result.Brirolio_Level.text, result.Brirolio_EXP.text));
         Assert.Equal("{\"exp\":\"30\"}", Save_Json.FileLoad("exp"));
         Assert.True(result.Return_Button.activeSelf);
+        Unreadable("/music/result/battle", post.post_make, post.nowLoading);
         Assert.Empty(Engine.Exceptions);
     }
 

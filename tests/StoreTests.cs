@@ -83,6 +83,9 @@ public class StoreTests : GameTest
         Assert.Equal("5", detail.Brirolio_score.sprite.name);
         Assert.Equal("monster_detail_menu_1", detail.lock_Icon.sprite.name);
         Assert.True(Get<Button>(detail, "Menu_Sale_Button").interactable);
+
+        Brirolio_Score_Post list = Engine.Find<Brirolio_Score_Post>();
+        Unreadable("/myrecipe/mylist/index", list.post_make, list.nowLoading);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -114,6 +117,7 @@ public class StoreTests : GameTest
         Assert.Equal(server.State.Awakened["1"], get.monster_id);
         Assert.Equal("5", get.Brirolio_image.sprite.name);
         Assert.DoesNotContain(server.State.Recipes, r => r["recipe_id"] == "1");
+        Unreadable("/mybrirolio/get/index", get.post_make, get.nowLoading);
 
         // Too few pieces left for score 3: the shortage popup, no request.
         view.Onclick_awake(false);
@@ -122,6 +126,10 @@ public class StoreTests : GameTest
         Engine.Run(0.5f);
         Assert.True(IsOpen(shortage));
         Assert.Equal(1, Requests("/myrecipe/mylist/used"));
+
+        user.piece = 50;
+        Unreadable("/myrecipe/mylist/used", awake.post_make, awake.nowLoading);
+        Assert.Equal(50, user.piece);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -215,6 +223,11 @@ public class StoreTests : GameTest
         Assert.Equal("オトダマが不足しています。\nショップでオトダマを購入してください。", Get<Text>(buy, "ConfirmText").text);
         Assert.Equal(new[] { true, false, false }, buttons.Select(b => b.activeSelf));
         Assert.Equal(1, Requests("/shop/purchase/index"));
+
+        Unreadable("/shop/purchase/index", buy.post_make, Get<GameObject>(buy, "nowLoading"));
+        Assert.Equal(20, user.stone);
+        Store_getItemList_Post list = Engine.Find<Store_getItemList_Post>();
+        Unreadable("/shop/item_list/index", list.post_make, Get<GameObject>(list, "nowLoading"));
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -269,6 +282,9 @@ public class StoreTests : GameTest
         Assert.Equal("Stamina Drink Sを受け取りました。", presents.message_text.text);
         ITEM_DATA box = Engine.Asset<ITEM_DATA>();
         Assert.Equal(5, box.stock[box.index.First(i => box.item_id[i] == "11")]);
+
+        Present_PostReqest present = Engine.Find<Present_PostReqest>();
+        Unreadable("/user/present/index", present.post_make, present.nowLoading);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -314,6 +330,9 @@ public class StoreTests : GameTest
         Engine.Run(0.2f);
         Assert.Equal(3723, user.leamingTime);
         Assert.Equal(42, hub.last_post);
+
+        AdIndex_post index = Engine.Find<AdIndex_post>();
+        Unreadable("/user/ad/index", index.post_make, Get<GameObject>(index, "nowLoading"));
         Assert.Empty(Engine.Exceptions);
     }
 

@@ -92,6 +92,7 @@ public class TitleTests : GameTest
         Assert.Equal("Basso", select.transform.FindChild("brirolio_name").GetComponent<Text>().text);
         Assert.Equal(new Vector3(1.2f, 1.2f, 1), select.OrgNode[2].transform.localScale);
 
+        Unreadable("/myrecipe/tutorial/index", select.Submit, Get<GameObject>(select, "m_nowloading"));
         select.Submit();
         Assert.True(Engine.RunUntil(InMenu, 10));
         string id = server.State.Partner;
@@ -153,6 +154,12 @@ public class TitleTests : GameTest
         Assert.Equal("", Engine.Asset<User_DATA>().user_id);
         Assert.Equal("", Save_Json.FileLoad("Brirolio_organization_1"));
         Assert.Equal(0, Requests("/user/login_bonus/index"));
+        Assert.False(title.nowLoading.activeSelf);
+
+        // The login goes through but the login bonus reply is not JSON: still the title, no overlay.
+        Save_Json.FileWrite("savedata", Saved);
+        Unreadable("/user/login_bonus/index", title.OnTapStart, title.nowLoading);
+        Assert.Equal("Title", SceneManager.GetActiveScene().name);
         Assert.Empty(Engine.Exceptions);
     }
 

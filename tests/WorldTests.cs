@@ -164,6 +164,8 @@ public class WorldTests : GameTest
         Assert.Equal("Stage 2", index.World_title.text);
         Assert.True(index.Stage_Buy_Button.activeSelf);
         Assert.Equal(0f, index.stage_icons[2].transform.localPosition.x);
+
+        Unreadable("/music/select/index", world.post_make, world.nowLoading);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -246,6 +248,7 @@ public class WorldTests : GameTest
         buy.Buy_post_make();
         Engine.Run(0.5f);
         Assert.True(IsOpen(Engine.Find<Popups>()));
+        Assert.False(buy.nowLoading.activeSelf);
         Assert.Equal(0, music.Stage_purchase["2"]);
         hub.retry();
         Engine.Run(0.5f);
@@ -332,6 +335,9 @@ public class WorldTests : GameTest
         Assert.Equal(new[] { "ranking_badge_0", "ranking_badge_1", "ranking_badge_2" }, Icons(content, "Frame"));
         Assert.Equal(new[] { "sprite_frame_3", "sprite_frame_1", "sprite_frame_0" }, Icons(content, "UserIcon/frame"));
         Assert.Equal(new[] { "5", "6", "7" }, Icons(content, "UserIcon/Avatar"));
+
+        Unreadable("/music/select/lanking", ranking.post_make, ranking.nowLoading);
+        Assert.Equal(3, content.transform.childCount);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -358,6 +364,8 @@ public class WorldTests : GameTest
         Assert.Equal(new[] { "ranking_badge_0", "ranking_badge_1", "ranking_badge_2" }, Icons(content, "Frame"));
         Assert.Equal(new[] { "sprite_frame_3", "sprite_frame_2", "sprite_frame_0" }, Icons(content, "UserIcon/frame"));
         Assert.Equal("120", ranking._Event_Ranking_Node.User_point_text.text);
+
+        Unreadable("/music/select/event_lanking", ranking.post_make, ranking.nowLoading);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -379,6 +387,8 @@ public class WorldTests : GameTest
         song.Event();
         Assert.Equal("一回戦", Get<Text>(song, "survivalMusicTitle").text);
         Assert.Equal("MusicalScores/Expart/song03e", music.now_select_source_path);
+        SurvivalEventRegister_post register = Engine.Find<SurvivalEventRegister_post>();
+        Unreadable("/survival/register/index", register.post_make, Get<GameObject>(register, "nowLoading"));
         Engine.Find<Cheack_Stamina>().cheack_Stamina();
         Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "Main", 8));
         Assert.Equal("registered", ev["entry_flg"]);
@@ -410,6 +420,7 @@ public class WorldTests : GameTest
         Set(vote, "_ConfirmPopup", Popup("Confirm"));
         Engine.Step();
 
+        Unreadable("/vote/vote_list/list", list.post_make, Get<GameObject>(list, "nowLoading"));
         list.post_make();
         Engine.Run(0.5f);
         GameObject content = Get<GameObject>(make, "Content");
@@ -419,6 +430,7 @@ public class WorldTests : GameTest
         Assert.Equal(new[] { "sprite_frame_3", "sprite_frame_1" }, Icons(content, "UserIconFrame"));
         Assert.Equal(0.395f, content.transform.GetChild(1).FindChild("RatioSlider").GetComponent<Slider>().value, 3);
 
+        Unreadable("/vote/vote_list/detail", content.transform.GetChild(1).GetComponent<SurvivalEventNodes>().OnClick, Get<GameObject>(detail, "nowLoading"));
         content.transform.GetChild(1).GetComponent<SurvivalEventNodes>().OnClick();
         Engine.Run(0.5f);
         Assert.Equal("12", server.Requests.FindLast(r => r.Path == "/vote/vote_list/detail").Form["your_id"]);
@@ -429,6 +441,7 @@ public class WorldTests : GameTest
         Assert.True(buttons[0].gameObject.activeSelf && buttons[0].interactable);
         Assert.True(IsOpen(Get<Popups>(detail, "_UserDetailPopup")));
 
+        Unreadable("/vote/vote_list/index", () => vote.call_post(false), Get<GameObject>(vote, "nowLoading"));
         vote.call_post(false);
         Engine.Run(1);
         Assert.Equal(new[] { "0", "1" }, server.State.VoteList.Select(v => v["vote_flg"]));
@@ -455,6 +468,7 @@ public class WorldTests : GameTest
         Set(recover, "ItemSprite", Sprites(3));
         Set(recover, "ItemUsePopUP", Popup("ItemUse"));
         Engine.Step();
+        Unreadable("/user/item/index", items.post_make, Get<GameObject>(items, "nowLoading"));
         items.post_make();
         Engine.Run(0.5f);
         Assert.Equal(new[] { "3", "12-31 23:59", "1", "06-30 12:00", "2" },
@@ -465,6 +479,8 @@ public class WorldTests : GameTest
         recover.SetIcon("11");
         Assert.Equal(new[] { "3", "2", "20", "45", "(+25)" }, new[] { "Item_num", "Item_num_after", "Stamina", "Stamina_after", "Stamina_puls" }.Select(f => Get<Text>(recover, f).text));
         Assert.Equal("s0", Get<Image>(recover, "Item_Icon").sprite.name);
+        Unreadable("/user/item/used", recover.post_make, Get<GameObject>(recover, "nowLoading"));
+        Assert.Equal(20, user.stamina);
         recover.post_make();
         Engine.Run(1);
         Assert.Equal(new[] { "11", "1" }, new[] { "item_id", "number" }.Select(k => server.Requests.Find(r => r.Path == "/user/item/used").Form[k]));
